@@ -255,7 +255,7 @@ public class AE86 : TrainBodyData
 		{
 			if (mBody != null )
 			{
-				SetTailLightLocal(mBody.mParentOrg.mBtlTrain.ChkFlg(TrainBody.eTrailBtlFlg.eTBF_2TRACK_DRIFT));
+				SetTailLightLocal(mBody.ChkBtlFlg(TrainBody.eTrailBtlFlg.eTBF_DRIFT));
 			}
 		}
 	}

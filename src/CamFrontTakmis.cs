@@ -27,7 +27,7 @@ public class CamFrontTakmis : MonoBehaviour
 	void Awake ()
 	{
 		// Works on a copy, so alpha changes do not touch the shared material.
-		ColorMat=cGameMgr.Instance.MgrInstantiate(Tak.material);
+		ColorMat=cGameMgr.Instance.MgrInstantiate<Material>(Tak.material);
 
 		col=Color.white;
 		Alpha.Set();

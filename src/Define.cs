@@ -293,6 +293,10 @@ public class Define
 		Deki,
 		MIZ1000,
 		KB1300,
+		K9,
+		Keikyu600,
+		MC86,
+		Ojh100,
 		/// <summary>
 		/// SelectMax is both the count that SearchOrg loops to and the value it returns when no
 		/// name matches. New trains must go before it.
@@ -310,6 +314,9 @@ public class Define
 		eTQ8500,
 
 		eTQ8500Last,
+		Story01,
+		eLS,
+		eSeNormal,
 		/// <summary>
 		/// eStoryMax is both the loop bound and the not-found result of SearchStory, so new entries
 		/// go before it.
@@ -570,6 +577,27 @@ public class Define
 	public const uint OPTION_KQSOUND = 0x100;
 	public const uint OPTION_TOKYO = 0x200;
 	public const uint OPTION_GNSOUND = 0x400;
+
+	/// <summary>
+	/// Option bits of SaveData.OptionFlg; the sound ones are the OPTION_ masks above.
+	/// </summary>
+	public enum eOption : uint
+	{
+		LightEffect = 0x1,
+		Rain = 0x2,
+		Ref = 0x4,
+		OpTrainRand = 0x8,
+		LS_Music = 0x10,
+		BS_Music = 0x20,
+		CS_Music = 0x40,
+		RS_Music = 0x80,
+		KQSound = OPTION_KQSOUND,
+		CS_Tokyo = OPTION_TOKYO,
+		GN_Sound = OPTION_GNSOUND,
+	}
+
+	//セーブする形式の数
+	public const int SaveOrgMax = (int)eOrg.SelectMax;
 
 
 

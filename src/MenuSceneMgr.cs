@@ -105,7 +105,7 @@ public class MenuSceneMgr : ClassBase
         ErrMsgWnd.Show(msg, ErrWndClose, ErrWndClose);
     }
 
-    public void SetErrMsgFormat(int mode)
+    public void SetErrMsgFormat(int mode = -1)
     {
         ErrMsgWnd.SetWndFormat(mode);
     }

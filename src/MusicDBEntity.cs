@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using TrainTable;
 using UnityEngine;
-using LWS;
 
 /// <summary>
 /// One row of the music catalogue: title, icon, link button, owned CD/DD icons and play-mode badges

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MyLib;
 using System.Collections.Generic;
 
 public class MusicSelWnd : UIInputTree
@@ -63,7 +62,7 @@ public class MusicSelWnd : UIInputTree
 			MusicInfoPrefab = null;
 		}
 
-		cGameMgr.Inst.RemoveBGM( ChkBGM );
+		cGameMgr.Instance.RemoveBGM( ChkBGM );
 	}
 
 	public void Create( MenuSceneMgr _mgr,bool IsMenu,bool IsBtl,bool IsOther )
@@ -75,30 +74,30 @@ public class MusicSelWnd : UIInputTree
 
 		mMenuSceneMgr = _mgr;
 
-		MusicInfoPrefab = cGameMgr.Inst.CreateObject( "prefab/MusicInfoEntity",mScroll.transform ).GetComponent<MusicInfoEntity>();
+		MusicInfoPrefab = cGameMgr.Instance.CreateObject( "prefab/MusicInfoEntity",mScroll.transform ).GetComponent<MusicInfoEntity>();
 		MusicInfoPrefab.gameObject.SetActive( false );
 
-		for( int i = 0; i < cGameMgr.Inst.mMusicList.Count; i++ )
+		for( int i = 0; i < cGameMgr.Instance.mMusicList.Count; i++ )
 		{
 			MusicInfoEntity	p = null;
 
-			if( ( cGameMgr.Inst.mMusicList[i].MusicType == Define.MusicType.Menu ) && IsMenu == true )
+			if( ( cGameMgr.Instance.mMusicList[i].MusicType == Define.MusicType.Menu ) && IsMenu == true )
 			{
-				p = cGameMgr.Inst.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
-			}else if( ( (int)cGameMgr.Inst.mMusicList[i].MusicType < 5 ) && IsBtl == true )
+				p = cGameMgr.Instance.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
+			}else if( ( (int)cGameMgr.Instance.mMusicList[i].MusicType < 5 ) && IsBtl == true )
 			{
-				p = cGameMgr.Inst.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
-			}else if( cGameMgr.Inst.mMusicList[i].MusicType == Define.MusicType.Other && IsOther == true )
+				p = cGameMgr.Instance.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
+			}else if( cGameMgr.Instance.mMusicList[i].MusicType == Define.MusicType.Other && IsOther == true )
 			{
-				p = cGameMgr.Inst.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
-			}else if( cGameMgr.Inst.mMusicList[i].MusicType == Define.MusicType.AudioCD && IsBtl == true )
+				p = cGameMgr.Instance.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
+			}else if( cGameMgr.Instance.mMusicList[i].MusicType == Define.MusicType.AudioCD && IsBtl == true )
 			{
-				p = cGameMgr.Inst.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
+				p = cGameMgr.Instance.MgrInstantiate<MusicInfoEntity>( MusicInfoPrefab );
 			}
 
 			if( p != null )
 			{
-				cGameMgr.Inst.InitTransform( mGrid.transform,p.transform );
+				cGameMgr.Instance.InitTransform( mGrid.transform,p.transform );
 
 				p.Create( i,this );
 
@@ -160,10 +159,10 @@ public class MusicSelWnd : UIInputTree
 
 	public void ChangeLanguage()
 	{
-		WndLabel.text			= cGameMgr.Inst.SearchSysMsgString( 2,21 );
-		CloseBtn.BtnLabel.text	= cGameMgr.Inst.SearchSysMsgString( 2,13 );
-		MoreMusicBtn.BtnLabel.text	= cGameMgr.Inst.SearchSysMsgString( 2,44 );
-		InfoBtn.BtnLabel.text	= cGameMgr.Inst.SearchSysMsgString( 2,66 );
+		WndLabel.text			= cGameMgr.Instance.SearchSysMsgString( 2,21 );
+		CloseBtn.BtnLabel.text	= cGameMgr.Instance.SearchSysMsgString( 2,13 );
+		MoreMusicBtn.BtnLabel.text	= cGameMgr.Instance.SearchSysMsgString( 2,44 );
+		InfoBtn.BtnLabel.text	= cGameMgr.Instance.SearchSysMsgString( 2,66 );
 
 		for( int i = 0; i < mMusicInfoList.Count; i++ )
 		{
@@ -186,29 +185,29 @@ public class MusicSelWnd : UIInputTree
 			mMusicInfoList[i].Show();
 		}
 
-		cGameMgr.Inst.PlayUIOpen();
+		cGameMgr.Instance.PlayUIOpen();
 	}
 
 	int	play_bgm_index = -1;
 
 	public void OnPlay( MusicInfoEntity p )
 	{
-		if( cGameMgr.Inst.Loader.IsLoad == true )
+		if( cGameMgr.Instance.Loader.IsLoad == true )
 		{
 			return;
 		}
 
 		if( p.DL_Label.gameObject.activeInHierarchy == true )
 		{
-			cGameMgr.Inst.SetUIBlockTime( 0.5f );
-			cGameMgr.Inst.PlayUIOpen();
+			cGameMgr.Instance.SetUIBlockTime( 0.5f );
+			cGameMgr.Instance.PlayUIOpen();
 			mMenuSceneMgr.mOptionWnd._GetMusicFile( p.mTbl.FileName + ".den" );
 			return;
 		}
 
-		cGameMgr.Inst.PlayUISelect();
+		cGameMgr.Instance.PlayUISelect();
 
-		BGMPlayer	player = cGameMgr.Inst.SoundMgr.ChkPlayer( p.Index );
+		BGMPlayer	player = cGameMgr.Instance.SoundMgr.ChkPlayer( p.Index );
 		if( player != null )
 		{
 			if( player.IsPlay() == true )
@@ -216,7 +215,7 @@ public class MusicSelWnd : UIInputTree
 				return;
 			}
 
-			cGameMgr.Inst.SoundMgr.PlayBGM( p.Index,ChkBGM,true,100.0f,-1.0f,false );
+			cGameMgr.Instance.SoundMgr.PlayBGM( p.Index,ChkBGM,true,100.0f,-1.0f,false );
 		}else
 		{
 			play_bgm_index = p.Index;
@@ -226,10 +225,10 @@ public class MusicSelWnd : UIInputTree
 	}
 	void AsyncLoadBGMCB( BGM bgm )
 	{
-		cGameMgr.Inst.RemoveBGM( ChkBGM );
+		cGameMgr.Instance.RemoveBGM( ChkBGM );
 
 		ChkBGM = bgm;
-		BGMPlayer	player = cGameMgr.Inst.SoundMgr.PlayBGM( mMenuSceneMgr.load_wait_bgm.index,bgm,true,100.0f,-1.0f,true );
+		BGMPlayer	player = cGameMgr.Instance.SoundMgr.PlayBGM( mMenuSceneMgr.load_wait_bgm.index,bgm,true,100.0f,-1.0f,true );
 
 		mSimpleSpectrum.audioSource = player.Loop_Player;
 		mSimpleSpectrum.RebuildSpectrum();
@@ -237,7 +236,7 @@ public class MusicSelWnd : UIInputTree
 
 	public void OnSelect( MusicInfoEntity p )
 	{
-		if( cGameMgr.Inst.Loader.IsLoad == true )
+		if( cGameMgr.Instance.Loader.IsLoad == true )
 		{
 			return;
 		}
@@ -261,25 +260,25 @@ public class MusicSelWnd : UIInputTree
 
 	void OnClose()
 	{
-		if( cGameMgr.Inst.Loader.IsLoad == true )
+		if( cGameMgr.Instance.Loader.IsLoad == true )
 		{
 			return;
 		}
 
 		if( play_bgm_index >= 0 )
 		{
-			cGameMgr.Inst.SoundMgr.StopBGM( play_bgm_index,0.5f );
+			cGameMgr.Instance.SoundMgr.StopBGM( play_bgm_index,0.5f );
 		}
 
 		mMenuSceneMgr.ResetMenuBGMVol();
 
-		cGameMgr.Inst.PlayUISelect();
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnClose );
+		cGameMgr.Instance.PlayUISelect();
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnClose );
 	}
 
 	void _OnClose()
 	{
-		cGameMgr.Inst.PlayUIClose();
+		cGameMgr.Instance.PlayUIClose();
 
 		CloseCB();
 
@@ -288,20 +287,20 @@ public class MusicSelWnd : UIInputTree
 
 	void OnMusic()
 	{
-		if( cGameMgr.Inst.Loader.IsLoad == true )
+		if( cGameMgr.Instance.Loader.IsLoad == true )
 		{
 			return;
 		}
 
-		cGameMgr.Inst.PlayUISelect();
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnMusic );
+		cGameMgr.Instance.PlayUISelect();
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnMusic );
 	}
 	void _OnMusic()
 	{
 		if( mFileCheker.OpenAudioFolder() == true )
 		{
-			cGameMgr.Inst.PlaySysSE( Hone );
-			cGameMgr.Inst.SetMsg( Define.eSysMsgType.MenuMsg,210 );
+			cGameMgr.Instance.PlaySysSE( Hone );
+			cGameMgr.Instance.SetMsg( Define.eSysMsgType.MenuMsg,210 );
 		}
 
 		for( int i = 0; i < mMusicInfoList.Count; i++ )
@@ -320,13 +319,13 @@ public class MusicSelWnd : UIInputTree
 
 	void OnInfo()
 	{
-		if( cGameMgr.Inst.Loader.IsLoad == true )
+		if( cGameMgr.Instance.Loader.IsLoad == true )
 		{
 			return;
 		}
 
-		cGameMgr.Inst.PlayUISelect();
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnInfo );
+		cGameMgr.Instance.PlayUISelect();
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnInfo );
 	}
 	void _OnInfo()
 	{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyLib;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -44,10 +43,10 @@ public class MusiumWnd : UIInputTree
 
 	public void ChangeLanguage()
 	{
-		RetBtn.BtnLabel.text	= cGameMgr.Inst.SearchSysMsgString( 2,13 );
-		MoveLabel.text			= cGameMgr.Inst.SearchSysMsgString( 2,171 );
-		SpinLabel.text			= cGameMgr.Inst.SearchSysMsgString( 2,172 );
-		ZoomLabel.text			= cGameMgr.Inst.SearchSysMsgString( 2,173 );
+		RetBtn.BtnLabel.text	= cGameMgr.Instance.SearchSysMsgString( 2,13 );
+		MoveLabel.text			= cGameMgr.Instance.SearchSysMsgString( 2,171 );
+		SpinLabel.text			= cGameMgr.Instance.SearchSysMsgString( 2,172 );
+		ZoomLabel.text			= cGameMgr.Instance.SearchSysMsgString( 2,173 );
 	}
 
 	public override void Remove() 
@@ -59,21 +58,21 @@ public class MusiumWnd : UIInputTree
 	{
 		StartMode();
 
-		if( cGameMgr.Inst.SelTrain.Length > 0 )
+		if( cGameMgr.Instance.SelTrain.Length > 0 )
 		{
-			RefBtn.gameObject.SetActive( cGameMgr.Inst.SelTrain[0] == Define.eOrg.H4050 );
-			EngineBtn.gameObject.SetActive( cGameMgr.Inst.SelTrain[0] == Define.eOrg.JR2000 );
-			TarbineBtn.gameObject.SetActive( (cGameMgr.Inst.SelTrain[0] == Define.eOrg.JR2000 || cGameMgr.Inst.SelTrain[0] == Define.eOrg.Deki ) );
+			RefBtn.gameObject.SetActive( cGameMgr.Instance.SelTrain[0] == Define.eOrg.H4050 );
+			EngineBtn.gameObject.SetActive( cGameMgr.Instance.SelTrain[0] == Define.eOrg.JR2000 );
+			TarbineBtn.gameObject.SetActive( (cGameMgr.Instance.SelTrain[0] == Define.eOrg.JR2000 || cGameMgr.Instance.SelTrain[0] == Define.eOrg.Deki ) );
 
-			if( cGameMgr.Inst.SelTrain[0] == Define.eOrg.JR2000 && TarbinStartSE == null )
+			if( cGameMgr.Instance.SelTrain[0] == Define.eOrg.JR2000 && TarbinStartSE == null )
 			{
-				jr2000_ab = cGameMgr.Inst.Loader.GetAssetBundle( "jr2000_se" );
-				TarbinStartSE = cGameMgr.Inst.Loader.LoadAudioClip( jr2000_ab,"tarbin" );
-				TarbinBom = cGameMgr.Inst.Loader.LoadAudioClip( jr2000_ab,"tarbin2" );
+				jr2000_ab = cGameMgr.Instance.Loader.GetAssetBundle( "jr2000_se" );
+				TarbinStartSE = cGameMgr.Instance.Loader.LoadAudioClip( jr2000_ab,"tarbin" );
+				TarbinBom = cGameMgr.Instance.Loader.LoadAudioClip( jr2000_ab,"tarbin2" );
 				jr2000_ab.Unload( false );
-			}else if( cGameMgr.Inst.SelTrain[0] == Define.eOrg.Deki )
+			}else if( cGameMgr.Instance.SelTrain[0] == Define.eOrg.Deki )
 			{
-				cGameMgr.Inst.SoundMgr.LoadDeki();
+				cGameMgr.Instance.SoundMgr.LoadDeki();
 			}
 		}
 
@@ -95,15 +94,15 @@ public class MusiumWnd : UIInputTree
 
 	void OnCam()
 	{
-		cGameMgr.Inst.mScreeenCapture.IsCap = true;
-		cGameMgr.Inst.PlaySysSE( Cam_SE );
+		cGameMgr.Instance.mScreeenCapture.IsCap = true;
+		cGameMgr.Instance.PlaySysSE( Cam_SE );
 
 		if( ParentPanel != null )
 		{
 			ParentPanel.gameObject.SetActive( false );
 		}
 
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnCam );
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnCam );
 	}
 
 	void _OnCam()
@@ -116,31 +115,31 @@ public class MusiumWnd : UIInputTree
 
 	void OnRGBACam()
 	{
-		cGameMgr.Inst.mScreeenCapture.IsCap = true;
-		cGameMgr.Inst.PlaySysSE( Cam_SE );
+		cGameMgr.Instance.mScreeenCapture.IsCap = true;
+		cGameMgr.Instance.PlaySysSE( Cam_SE );
 
 		if( ParentPanel != null )
 		{
 			ParentPanel.gameObject.SetActive( false );
 		}
 
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnCam );
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnCam );
 	}
 
 	void OnPhoto()
 	{
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnPhoto );
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnPhoto );
 	}
 	void _OnPhoto()
 	{
-		cGameMgr.Inst.PlayUIOpen();
+		cGameMgr.Instance.PlayUIOpen();
 
 		try
 		{
-			System.Diagnostics.Process.Start( cGameMgr.Inst.GetAppPath() + "/ScreenShot/" );
+			System.Diagnostics.Process.Start( cGameMgr.Instance.GetAppPath() + "/ScreenShot/" );
 		}catch
 		{
-			cGameMgr.Inst.SetMsg( Define.eSysMsgType.MenuMsg,205 );
+			cGameMgr.Instance.SetMsg( Define.eSysMsgType.MenuMsg,205 );
 		}
 	}
 
@@ -148,20 +147,20 @@ public class MusiumWnd : UIInputTree
 	{
 		if( tarbine_start == true )
 		{
-			cGameMgr.Inst.PlayCanselSE();
+			cGameMgr.Instance.PlayCanselSE();
 			return;
 		}
 
-		cGameMgr.Inst.PlayUIClose();
-		cGameMgr.Inst.EndMusiumMode();
+		cGameMgr.Instance.PlayUIClose();
+		cGameMgr.Instance.EndMusiumMode();
 	}
 
 	public int	for_no;
 
 	void OnFor()
 	{
-		cGameMgr.Inst.PlayUISelect();
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnFor );
+		cGameMgr.Instance.PlayUISelect();
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnFor );
 	}
 	void _OnFor()
 	{
@@ -177,9 +176,9 @@ public class MusiumWnd : UIInputTree
 			}
 		}
 
-		if( cGameMgr.Inst.mTrainOrg != null && cGameMgr.Inst.mTrainOrg[0] != null )
+		if( cGameMgr.Instance.mTrainOrg != null && cGameMgr.Instance.mTrainOrg[0] != null )
 		{
-			cGameMgr.Inst.mTrainOrg[0].ChangeForTex( for_no );
+			cGameMgr.Instance.mTrainOrg[0].ChangeForTex( for_no );
 		}
 	}
 
@@ -189,19 +188,19 @@ public class MusiumWnd : UIInputTree
 	{
 		if( wiper == false )
 		{
-			cGameMgr.Inst.PlayUITglOn();
+			cGameMgr.Instance.PlayUITglOn();
 		}else
 		{
-			cGameMgr.Inst.PlayUITglOff();
+			cGameMgr.Instance.PlayUITglOff();
 		}
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnWiper );
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnWiper );
 	}
 
 	void _OnWiper()
 	{
-		if( cGameMgr.Inst.mTrainOrg != null && cGameMgr.Inst.mTrainOrg[0] != null )
+		if( cGameMgr.Instance.mTrainOrg != null && cGameMgr.Instance.mTrainOrg[0] != null )
 		{
-			cGameMgr.Inst.mTrainOrg[0].SetWiper( wiper );
+			cGameMgr.Instance.mTrainOrg[0].SetWiper( wiper );
 		}
 
 		wiper = !wiper;
@@ -213,27 +212,27 @@ public class MusiumWnd : UIInputTree
 	{
 		if( cng == false )
 		{
-			cGameMgr.Inst.PlayUITglOn();
+			cGameMgr.Instance.PlayUITglOn();
 		}else
 		{
-			cGameMgr.Inst.PlayUITglOff();
+			cGameMgr.Instance.PlayUITglOff();
 		}
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnRef );
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnRef );
 	}
 
 	void _OnRef()
 	{
 		if( cng == false )
 		{
-			if( cGameMgr.Inst.mTrainOrg != null && cGameMgr.Inst.mTrainOrg[0] != null )
+			if( cGameMgr.Instance.mTrainOrg != null && cGameMgr.Instance.mTrainOrg[0] != null )
 			{
-				cGameMgr.Inst.mTrainOrg[0].To920();
+				cGameMgr.Instance.mTrainOrg[0].To920();
 			}
 		}else
 		{
-			if( cGameMgr.Inst.mTrainOrg != null && cGameMgr.Inst.mTrainOrg[0] != null )
+			if( cGameMgr.Instance.mTrainOrg != null && cGameMgr.Instance.mTrainOrg[0] != null )
 			{
-				cGameMgr.Inst.mTrainOrg[0].Ret4050();
+				cGameMgr.Instance.mTrainOrg[0].Ret4050();
 			}
 		}
 
@@ -251,14 +250,14 @@ public class MusiumWnd : UIInputTree
 
 		engine = true;
 
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnEngine );
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnEngine );
 	}
 
 	void _OnEngine()
 	{
-		if( cGameMgr.Inst.mTrainOrg != null && cGameMgr.Inst.mTrainOrg[0] != null )
+		if( cGameMgr.Instance.mTrainOrg != null && cGameMgr.Instance.mTrainOrg[0] != null )
 		{
-			cGameMgr.Inst.mTrainOrg[0].EngineStart();
+			cGameMgr.Instance.mTrainOrg[0].EngineStart();
 		}
 	}
 
@@ -277,7 +276,7 @@ public class MusiumWnd : UIInputTree
 
 		tarbine = true;
 
-		cGameMgr.Inst.UIBlockedCall( 0.1f,_OnTarbine );
+		cGameMgr.Instance.UIBlockedCall( 0.1f,_OnTarbine );
 	}
 
 	void _OnTarbine()
@@ -298,18 +297,18 @@ public class MusiumWnd : UIInputTree
 
 		float	r = Time.realtimeSinceStartup;
 
-		if( cGameMgr.Inst.SelTrain[0] == Define.eOrg.JR2000 )
+		if( cGameMgr.Instance.SelTrain[0] == Define.eOrg.JR2000 )
 		{
-			cGameMgr.Inst.PlaySysSE( TarbinStartSE );
+			cGameMgr.Instance.PlaySysSE( TarbinStartSE );
 
 			while( Time.realtimeSinceStartup - r < 0.5f )
 			{
 				yield return null;
 			}
 
-			if( cGameMgr.Inst.mTrainOrg != null && cGameMgr.Inst.mTrainOrg[0] != null )
+			if( cGameMgr.Instance.mTrainOrg != null && cGameMgr.Instance.mTrainOrg[0] != null )
 			{
-				cGameMgr.Inst.mTrainOrg[0].TarbinSmoke();
+				cGameMgr.Instance.mTrainOrg[0].TarbinSmoke();
 			}
 
 			while( Time.realtimeSinceStartup - r < 6.5f )
@@ -317,16 +316,16 @@ public class MusiumWnd : UIInputTree
 				yield return null;
 			}
 
-			if( cGameMgr.Inst.mTrainOrg != null && cGameMgr.Inst.mTrainOrg[0] != null )
+			if( cGameMgr.Instance.mTrainOrg != null && cGameMgr.Instance.mTrainOrg[0] != null )
 			{
-				cGameMgr.Inst.mTrainOrg[0].TarbinStart( 1.2f );
+				cGameMgr.Instance.mTrainOrg[0].TarbinStart( 1.2f );
 			}
 
-			cGameMgr.Inst.PlaySysSE( TarbinBom );
+			cGameMgr.Instance.PlaySysSE( TarbinBom );
 		}else
-		if( ( cGameMgr.Inst.mTrainOrg != null ) && ( cGameMgr.Inst.mTrainOrg[0] != null ) && ( cGameMgr.Inst.mTrainOrg[0].GetTopTrainBody() != null ) )
+		if( ( cGameMgr.Instance.mTrainOrg != null ) && ( cGameMgr.Instance.mTrainOrg[0] != null ) && ( cGameMgr.Instance.mTrainOrg[0].GetTopTrainBody() != null ) )
 		{
-			yield return StartCoroutine( cGameMgr.Inst.mTrainOrg[0].GetTopTrainBody().mTrainBodyData.DekiGNProc() );
+			yield return StartCoroutine( cGameMgr.Instance.mTrainOrg[0].GetTopTrainBody().mTrainBodyData.DekiGNProc() );
 		}
 
 		tarbine_start = false;

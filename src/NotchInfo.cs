@@ -90,9 +90,9 @@ public class NotchInfo : MonoBehaviour
         // Every table gets cnt + 1 slots, and slot 0 stands for neutral. Notch n is read from
         // column n - 1, so cnt = 5 fills slots 0..5 from columns 0..4.
         MaxSpeed = new float[cnt + 1];
-        tlk = new float[cnt + 1];
-        sound = new int[cnt + 1];
-        add = new float[cnt + 1];
+        this.tlk = new float[cnt + 1];
+        this.sound = new int[cnt + 1];
+        this.add = new float[cnt + 1];
 
         string[] speed = SingletonMonoBehaviour<cGameMgr>.Instance.ReadTbl(line[index + 1]);
         string[] tlk = SingletonMonoBehaviour<cGameMgr>.Instance.ReadTbl(line[index + 2]);

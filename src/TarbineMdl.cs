@@ -66,7 +66,7 @@ public class TarbineMdl : MonoBehaviour
         // making new instances.
         if (fire_mat ==null)
         {
-            fire_mat = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate(Fire.material);
+            fire_mat = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate<Material>(Fire.material);
             fire_mat.SetColor(Define.Shader_EmissionColor, col);
             Fire.material = fire_mat;
         }

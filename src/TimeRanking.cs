@@ -53,7 +53,7 @@ public class TimeRanking : MonoBehaviour
         // bundle. If the bundle is missing, no tabs are built.
         for (int i = 0; i < 7; ++i)
         {
-            UI_OverBtn btn = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate(mTabBtnBase);
+            UI_OverBtn btn = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate<UI_OverBtn>(mTabBtnBase);
             string key = "stage" + i + "btn";
             Sprite sp = SingletonMonoBehaviour<cGameMgr>.Instance.Loader.LoadSprite(RankingAB, key, FilterMode.Bilinear, Define.PIVOT_CENTER);
             btn.BGSprite.sprite2D = sp;
@@ -76,7 +76,7 @@ public class TimeRanking : MonoBehaviour
 
         for(int i = 0; i < 10; ++i)
         {
-            RecordEntity btn = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate(RecordEntityPrefab);
+            RecordEntity btn = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate<RecordEntity>(RecordEntityPrefab);
             btn.Create(mMenuSceneMgr);
             SingletonMonoBehaviour<cGameMgr>.Instance.InitTransform(RecTop, btn.transform);
             RecordEntityList.Add(btn);

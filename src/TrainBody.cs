@@ -3187,7 +3187,7 @@ public class TrainBody : MonoBehaviour
 		DriftTrack.ChangeToTarget();
 		if (ChkBtlFlg(eTrailBtlFlg.eTBF_F_DRIFT_TO_B_DRIFT))
 		{
-			if (mParentOrg.SetTrainDrift(m_OrgNo, 1, pDriftParam(1).jump_flg, pDriftParam(1).move_frame, pDriftParam(1).jump_h, pDriftParam(1).is_back, pDriftParam(1).lr, is_chk: true))
+			if (mParentOrg.SetTrainDrift(m_OrgNo, 1, pDriftParam(1).jump_flg, pDriftParam(1).move_frame, pDriftParam(1).jump_h, pDriftParam(1).is_back, pDriftParam(1).lr, is_search: true))
 			{
 				SetBtlFlg(eTrailBtlFlg.eTBF_F_DRIFT_TO_B_DRIFT, eTrailBtlFlg.eTBF_F_DRIFT_TO_B_DRIFT_END_RESEARV, is_flg: false);
 				return;
@@ -3767,7 +3767,7 @@ public class TrainBody : MonoBehaviour
 			if (pDriftParam(num).chk_frame > 0f)
 			{
 				pDriftParam(num).chk_frame -= update_frame;
-				if (mParentOrg.SetTrainDrift(m_OrgNo, num, pDriftParam(num).jump_flg, pDriftParam(num).move_frame, pDriftParam(num).jump_h, pDriftParam(num).is_back, pDriftParam(num).lr, is_chk: false))
+				if (mParentOrg.SetTrainDrift(m_OrgNo, num, pDriftParam(num).jump_flg, pDriftParam(num).move_frame, pDriftParam(num).jump_h, pDriftParam(num).is_back, pDriftParam(num).lr, is_search: false))
 				{
 					pDriftParam(num).chk_frame = -1f;
 					SetBtlFlg(eTrailBtlFlg.eTBF_SEARCH_DRIFT_FRONT, is_flg: false);
@@ -3792,7 +3792,7 @@ public class TrainBody : MonoBehaviour
 			if (pDriftParam(num2).chk_frame > 0f)
 			{
 				pDriftParam(num2).chk_frame -= update_frame;
-				if (mParentOrg.SetTrainDrift(m_OrgNo, num2, pDriftParam(num2).jump_flg, pDriftParam(num2).move_frame, pDriftParam(num2).jump_h, pDriftParam(num2).is_back, pDriftParam(num2).lr, is_chk: false))
+				if (mParentOrg.SetTrainDrift(m_OrgNo, num2, pDriftParam(num2).jump_flg, pDriftParam(num2).move_frame, pDriftParam(num2).jump_h, pDriftParam(num2).is_back, pDriftParam(num2).lr, is_search: false))
 				{
 					pDriftParam(num2).chk_frame = -1f;
 					SetBtlFlg(eTrailBtlFlg.eTBF_SEARCH_DRIFT_BACK, is_flg: false);

@@ -2058,7 +2058,7 @@ public class TrainOrg : ClassBase
 		}
 
 		//ノッチ選択
-		if( mBtlTrain.m_Controll == BtlTrain.eControll.eT_C || mBtlTrain.m_Controll == BtlTrain.eControll.eCONT_CPU )
+		if( mBtlTrain.m_Controll == BtlTrain.eControll.eAT || mBtlTrain.m_Controll == BtlTrain.eControll.eCONT_CPU )
 		{
 			Tlk = mBtlTrain.OrgInfo.pNotch_Info.Weight - GetSpeed() * mBtlTrain.OrgInfo.GetNoneTlk();
 			
@@ -2167,7 +2167,7 @@ public class TrainOrg : ClassBase
 		}
 	
 		mBtlTrain.Notch = 0;
-		if( mBtlTrain.m_Controll == BtlTrain.eControll.eT_C || mBtlTrain.m_Controll == BtlTrain.eControll.eCONT_CPU )
+		if( mBtlTrain.m_Controll == BtlTrain.eControll.eAT || mBtlTrain.m_Controll == BtlTrain.eControll.eCONT_CPU )
 		{
 			mBtlTrain.Break = BreakeCnt;
 		}
@@ -2273,7 +2273,7 @@ public class TrainOrg : ClassBase
 		
 		mBtlTrain.Notch = 0;
 
-		if( mBtlTrain.m_Controll == BtlTrain.eControll.eT_C || mBtlTrain.m_Controll == BtlTrain.eControll.eCONT_CPU )
+		if( mBtlTrain.m_Controll == BtlTrain.eControll.eAT || mBtlTrain.m_Controll == BtlTrain.eControll.eCONT_CPU )
 		{
 			mBtlTrain.Break = SPBreakeCnt;
 		}

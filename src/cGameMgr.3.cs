@@ -2,12 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using System.Windows.Forms;
 
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
-using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
 
 public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>

@@ -4,7 +4,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TrainCrew;
 
 public partial class cGameMgr : SingletonMonoBehaviour< cGameMgr >
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using RailFeeder;
 
 public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 {
@@ -187,7 +186,7 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 	/// is_zero clears Y and Z before applying X, so no leftover angle from the read-back enters the
 	/// result.
 	/// </summary>
-	public void SetLocalRotX( Transform t, cInter rot, float offset, bool is_zero = false )
+	public void SetLocalRotX( Transform t, cInter rot, float offset = 0f, bool is_zero = false )
 	{
 		v = t.localRotation.eulerAngles;
 		if( is_zero ){

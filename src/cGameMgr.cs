@@ -175,6 +175,10 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
     public bool IsVSync;
 
     public int Langage; //言語設定
+    public enum eLang { Japan, English }
+    public class LANG { public const int JP = (int)eLang.Japan; public const int EN = (int)eLang.English; }
+    //MgrFlgのビット
+    public class eFlg { public const uint ePause = 2; }
 
     public float UIBlockTime;
 
@@ -888,7 +892,7 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 
         if(is_sys_msg == true)
         {
-            SysMsgTbl tbl = SearchSysMsg((int)Define.eSysMsgType.Story, (int)story);
+            SysMsgTbl tbl = SearchSysMsg((int)Define.eSysMsgType.OpenStory, (int)story);
             if(tbl != null)
                 mInfoMsgMgr.Set(tbl.Msg[Langage], Color.white, 3.0f, tbl.IconName);
         }
@@ -910,7 +914,7 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 
         if (is_sys_msg == true)
         {
-            SysMsgTbl tbl = SearchSysMsg((int)Define.eSysMsgType.Org, (int)org);
+            SysMsgTbl tbl = SearchSysMsg((int)Define.eSysMsgType.GetTrain, (int)org);
             if (tbl != null)
                 mInfoMsgMgr.Set(tbl.Msg[Langage], Color.white, 3.0f, tbl.IconName);
         }

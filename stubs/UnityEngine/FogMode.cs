@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.FogMode: the members the game calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum FogMode
+	{
+		ExponentialSquared
+	}
+}

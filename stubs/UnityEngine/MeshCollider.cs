@@ -1,0 +1,11 @@
+// Stand-in for Unity's UnityEngine.MeshCollider: the members the game calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class MeshCollider : Collider
+	{
+	}
+}

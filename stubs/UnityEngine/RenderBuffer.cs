@@ -1,0 +1,7 @@
+// Stand-in for Unity's UnityEngine.RenderBuffer.
+namespace UnityEngine
+{
+	public struct RenderBuffer
+	{
+	}
+}

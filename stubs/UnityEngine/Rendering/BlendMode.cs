@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.Rendering.BlendMode: the members the game calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine.Rendering
+{
+	public enum BlendMode
+	{
+		One, OneMinusSrcAlpha, SrcAlpha, Zero
+	}
+}
