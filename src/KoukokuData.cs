@@ -1,8 +1,10 @@
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/*
+広告
+看板のメッシュ。Meshが空ならAmbObj.GetKoukokuが同じオブジェクトのMeshRendererを入れる
+*/
 public class KoukokuData : MonoBehaviour
 {
-	public MeshRenderer Mesh;
+	public MeshRenderer	Mesh;
 }

@@ -1,9 +1,10 @@
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+//============================================================
+// モード選択のアイコン (画像と名前)
+//============================================================
 public class ModeSel2DIcon : MonoBehaviour
 {
-	public UI2DSprite IconSprite;
-	public UILabel Label;
+	public UI2DSprite	IconSprite;
+	public UILabel		Label;
 }

@@ -2,15 +2,29 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class RailChkFloat
+// 値が float 2つの RailChk（ジャンプの高さと時間）
+public class RailChkFloat : RailChk
 {
+	public float[] Value = new float[0];
+	public float[] Value2 = new float[0];
+
 	public RailChkFloat() { }
-	public float[] Value;
-	public float[] Value2;
-	public int Chk(int dir, TrainWheel wheel) { throw new System.NotImplementedException(); }
-	public void CreateFloat(int count) { }
-	public void Del(TrainWheel wheel) { }
-	public RailChk._RailChk Get(int index) { throw new System.NotImplementedException(); }
-	public void Set(float h, float t, RailLine rail, float length, int frame) { }
-	public void UpDate(float t) { }
+
+	public void CreateFloat(int count)
+	{
+		CreateList(count);
+		Value = new float[count];
+		Value2 = new float[count];
+	}
+
+	public void Set(float h, float t, RailLine rail, float length, int margin)
+	{
+		if (rail == null || mList.Length <= 0)
+		{
+			return;
+		}
+		int no = Add(rail, length, margin);
+		Value[no] = h;
+		Value2[no] = t;
+	}
 }

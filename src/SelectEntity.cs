@@ -1,10 +1,16 @@
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
+//============================================================
+// 選択肢1つ分のデータ
+//============================================================
 public class SelectEntity
 {
-	public SelectEntity() { }
+	/// <summary>
+	/// Text shown for the entry (SelectWnd).
+	/// </summary>
 	public string Label;
-	public List<int> Param;
+	/// <summary>
+	/// Values the entry stands for, e.g. width and height of a resolution.
+	/// </summary>
+	public List<int> Param = new List<int>();
 }

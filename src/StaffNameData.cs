@@ -2,8 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+//staff_name2 の1行 (0:役職 1:名前)
 public class StaffNameData
 {
+	public List<string> StrList = new List<string>();
+
 	public StaffNameData() { }
-	public List<string> StrList;
 }

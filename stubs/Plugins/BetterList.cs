@@ -1,7 +1,4 @@
-// Stand-in for the NGUI BetterList<T>: the members the game calls.
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for NGUI's BetterList<T>: the game only names it (DecoFontMgr.ApplyOffset).
 public class BetterList<T>
 {
 }

@@ -1,14 +1,21 @@
-// Stand-in for the Unity Standard Assets image effect BloomOptimized: the members the game calls.
+// Stand-in for the game's modified Standard Assets image effect BloomOptimized: holds its settings;
+// Create and CustomOnRenderImage (LightCamera drives the effect by hand) draw nothing.
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects
 {
 	public class BloomOptimized : PostEffectsBase
 	{
-		public float blurSize;
-		public float intensity;
-		public float threshold;
-		public void Create() { }
-		public void CustomOnRenderImage(RenderTexture source, RenderTexture destination) { }
+		public float threshold = 0.25f;
+		public float intensity = 0.75f;
+		public float blurSize = 1.0f;
+
+		public void Create()
+		{
+		}
+
+		public void CustomOnRenderImage(RenderTexture source, RenderTexture destination)
+		{
+		}
 	}
 }

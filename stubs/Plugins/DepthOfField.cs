@@ -1,6 +1,4 @@
-// Stand-in for the Unity Standard Assets image effect DepthOfField: the members the game calls.
-using UnityEngine;
-
+// Stand-in for the Standard Assets image effect DepthOfField; the game only names it (LightCamera.DoF).
 namespace UnityStandardAssets.ImageEffects
 {
 	public class DepthOfField : PostEffectsBase

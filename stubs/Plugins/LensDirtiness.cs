@@ -1,5 +1,4 @@
-// Stand-in for the asset-store plug-in LensDirtiness: the members the game calls.
-using System.Collections.Generic;
+// Stand-in for the asset-store image effect LensDirtiness (lens dirt on the dust camera); the game only names it.
 using UnityEngine;
 
 public class LensDirtiness : MonoBehaviour

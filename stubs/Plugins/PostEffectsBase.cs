@@ -1,4 +1,4 @@
-// Stand-in for the Unity Standard Assets image effects base class.
+// Stand-in for the Unity Standard Assets image effects base class (PostEffectsBase): draws nothing.
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects

@@ -1,9 +1,12 @@
-// Stand-in for the asset-store plug-in SimpleSpectrum: the members the game calls.
-using System.Collections.Generic;
+// Stand-in for the asset-store plug-in SimpleSpectrum (audio spectrum bars): holds its source, draws nothing.
 using UnityEngine;
 
 public class SimpleSpectrum : MonoBehaviour
 {
 	public AudioSource audioSource;
-	public void RebuildSpectrum() { }
+
+	// The bars would be rebuilt for the new source; there are none to build here.
+	public void RebuildSpectrum()
+	{
+	}
 }

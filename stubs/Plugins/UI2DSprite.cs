@@ -1,8 +1,13 @@
-// Stand-in for the NGUI UI2DSprite: the members the game calls.
-using System.Collections.Generic;
+// Stand-in for NGUI's UI2DSprite: a widget showing a Unity Sprite.
 using UnityEngine;
 
 public class UI2DSprite : UIBasicSprite
 {
 	public Sprite sprite2D { get; set; }
+
+	public override Texture mainTexture
+	{
+		get { return (sprite2D != null) ? sprite2D.texture : base.mainTexture; }
+		set { base.mainTexture = value; }
+	}
 }

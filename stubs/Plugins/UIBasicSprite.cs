@@ -1,8 +1,8 @@
-// Stand-in for the NGUI UIBasicSprite: the members the game calls.
-using System.Collections.Generic;
+// Stand-in for NGUI's UIBasicSprite: the base of UI2DSprite and UITexture (fill amount).
 using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
 {
-	public float fillAmount { get; set; }
+	float mFillAmount = 1f;
+	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIRect.
+// Stand-in for NGUI's UIRect: the base of widgets and panels, holding only their alpha.
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour

@@ -1,5 +1,4 @@
-// Stand-in for the NGUI UIRoot: the members the game calls.
-using System.Collections.Generic;
+// Stand-in for NGUI's UIRoot: the top of a UI tree; the game only names it.
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour

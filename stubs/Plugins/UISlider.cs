@@ -1,7 +1,4 @@
-// Stand-in for the NGUI UISlider: the members the game calls.
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for NGUI's UISlider: a progress bar the player drags; the game only sets and reads its value.
 public class UISlider : UIProgressBar
 {
 }

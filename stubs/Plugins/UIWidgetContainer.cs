@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidgetContainer.
+// Stand-in for NGUI's UIWidgetContainer: the base of UIGrid and UIProgressBar.
 using UnityEngine;
 
 public class UIWidgetContainer : MonoBehaviour

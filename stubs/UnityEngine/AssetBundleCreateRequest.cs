@@ -1,12 +1,14 @@
-// Stand-in for Unity's UnityEngine.AssetBundleCreateRequest: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.AssetBundleCreateRequest: done as soon as it is made.
 namespace UnityEngine
 {
 	public class AssetBundleCreateRequest : AsyncOperation
 	{
-		public AssetBundle assetBundle { get; }
+		public AssetBundle assetBundle { get; private set; }
+
+		internal AssetBundleCreateRequest(AssetBundle bundle)
+		{
+			assetBundle = bundle;
+			mDoneFrame = Time.frameCount;
+		}
 	}
 }

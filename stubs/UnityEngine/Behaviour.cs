@@ -1,13 +1,21 @@
-// Stand-in for Unity's UnityEngine.Behaviour: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Behaviour: a component that can be switched on and off (OnEnable/OnDisable).
 namespace UnityEngine
 {
 	public class Behaviour : Component
 	{
-		public bool enabled { get; set; }
-		public bool isActiveAndEnabled { get; }
+		internal bool mEnabled = true;
+
+		public bool enabled
+		{
+			get { return mEnabled; }
+			set
+			{
+				if (mEnabled == value) return;
+				mEnabled = value;
+				if (!mAwoken || mDestroyed || !gameObject.activeInHierarchy) return;
+				PlayerLoop.Call(this, value ? "OnEnable" : "OnDisable");
+			}
+		}
+		public bool isActiveAndEnabled { get { return mEnabled && mAwoken && !mDestroyed && gameObject.activeInHierarchy; } }
 	}
 }

@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.BoxCollider2D: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.BoxCollider2D: data only (the NGUI stand-in does the UI input).
 namespace UnityEngine
 {
 	public sealed class BoxCollider2D : Collider2D

@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.Canvas: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Canvas: holds its sorting order.
 namespace UnityEngine
 {
 	public sealed class Canvas : Behaviour

@@ -1,13 +1,17 @@
-// Stand-in for Unity's UnityEngine.Collision: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Collision: the other side of a contact that Physics reports.
 namespace UnityEngine
 {
 	public class Collision
 	{
-		public ContactPoint[] contacts { get; }
-		public GameObject gameObject { get; }
+		readonly Collider mOther;
+
+		public GameObject gameObject { get { return mOther.gameObject; } }
+		public ContactPoint[] contacts { get; private set; }
+
+		internal Collision(Collider other, ContactPoint[] points)
+		{
+			mOther = other;
+			contacts = points;
+		}
 	}
 }

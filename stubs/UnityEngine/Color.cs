@@ -1,28 +1,58 @@
-// Stand-in for Unity's UnityEngine.Color: the members the game calls.
+// Stand-in for Unity's UnityEngine.Color: an RGBA colour of floats, with Unity's named colours and operators.
 using System;
-using System.Collections;
-using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
 	public struct Color
 	{
-		public Color(float r, float g, float b) : this() { }
-		public Color(float r, float g, float b, float a) : this() { }
-		public static implicit operator Vector4(Color c) { throw new System.NotImplementedException(); }
-		public float a;
-		public float b;
-		public float g;
 		public float r;
-		public static Color operator *(Color a, float b) { throw new System.NotImplementedException(); }
-		public static Color black { get; }
-		public static Color blue { get; }
-		public static Color clear { get; }
-		public static Color cyan { get; }
-		public static Color green { get; }
-		public static Color magenta { get; }
-		public static Color red { get; }
-		public static Color white { get; }
-		public static Color yellow { get; }
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r; this.g = g; this.b = b; this.a = a;
+		}
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
+		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
+		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+
+		public static Color Lerp(Color a, Color b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
+
+		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
+		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
+		public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
+		public static bool operator ==(Color a, Color b) { return (Vector4)a == (Vector4)b; }
+		public static bool operator !=(Color a, Color b) { return !(a == b); }
+
+		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
+		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Color)) return false;
+			Color c = (Color)other;
+			return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
+		}
+		public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
+		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 }

@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.ContactPoint: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.ContactPoint: where two colliders touch.
 namespace UnityEngine
 {
 	public struct ContactPoint
 	{
-		public Vector3 point { get; }
+		public Vector3 point { get; private set; }
+
+		internal ContactPoint(Vector3 p) : this() { point = p; }
 	}
 }

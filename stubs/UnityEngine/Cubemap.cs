@@ -1,12 +1,12 @@
-// Stand-in for Unity's UnityEngine.Cubemap: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Cubemap: a blank cube texture of the size asked for.
 namespace UnityEngine
 {
 	public sealed class Cubemap : Texture
 	{
-		public Cubemap(int width, TextureFormat textureFormat, bool mipChain) { }
+		public Cubemap(int width, TextureFormat textureFormat, bool mipChain)
+		{
+			this.width = width;
+			height = width;
+		}
 	}
 }

@@ -1,13 +1,9 @@
-// Stand-in for Unity's UnityEngine.Cursor: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Cursor: the cursor settings, kept as data.
 namespace UnityEngine
 {
 	public class Cursor
 	{
 		public static CursorLockMode lockState { get; set; }
-		public static bool visible { get; set; }
+		public static bool visible { get; set; } = true;
 	}
 }

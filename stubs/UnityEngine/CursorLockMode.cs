@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.CursorLockMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.CursorLockMode (Unity's values).
 namespace UnityEngine
 {
 	public enum CursorLockMode
 	{
-		None
+		None = 0
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.CustomYieldInstruction.
+// Stand-in for Unity's UnityEngine.CustomYieldInstruction: a coroutine waits while keepWaiting is true.
 namespace UnityEngine
 {
 	public abstract class CustomYieldInstruction : System.Collections.IEnumerator
@@ -6,6 +6,6 @@ namespace UnityEngine
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
+		public virtual void Reset() { }
 	}
 }

@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.DynamicGI: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.DynamicGI: there is no global illumination to update.
 namespace UnityEngine
 {
 	public sealed class DynamicGI

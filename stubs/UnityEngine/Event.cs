@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.Event: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Event: the GUI event being handled. There is no OnGUI here, so current stays null.
 namespace UnityEngine
 {
 	public sealed class Event

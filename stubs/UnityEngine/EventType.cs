@@ -1,12 +1,9 @@
-// Stand-in for Unity's UnityEngine.EventType: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.EventType (Unity's values).
 namespace UnityEngine
 {
 	public enum EventType
 	{
-		KeyUp
+		KeyDown = 4,
+		KeyUp = 5
 	}
 }

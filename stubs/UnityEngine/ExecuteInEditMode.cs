@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.ExecuteInEditMode: the members the game calls.
+// Stand-in for Unity's UnityEngine.ExecuteInEditMode: a script that also runs in the editor (there is no editor here).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class ExecuteInEditMode : System.Attribute
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute
 	{
-		public ExecuteInEditMode() { }
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.FilterMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.FilterMode (Unity's values).
 namespace UnityEngine
 {
 	public enum FilterMode
 	{
-		Bilinear, Point, Trilinear
+		Point = 0, Bilinear = 1, Trilinear = 2
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.FogMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.FogMode (Unity's values).
 namespace UnityEngine
 {
 	public enum FogMode
 	{
-		ExponentialSquared
+		ExponentialSquared = 3
 	}
 }

@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.GL: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.GL: there is no render target to clear.
 namespace UnityEngine
 {
 	public class GL

@@ -1,12 +1,7 @@
-// Stand-in for Unity's UnityEngine.GUIStyle: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.GUIStyle (editor labels): the game only creates one.
 namespace UnityEngine
 {
 	public sealed class GUIStyle
 	{
-		public GUIStyle() { }
 	}
 }

@@ -1,13 +1,9 @@
-// Stand-in for Unity's UnityEngine.Gizmos: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Gizmos (editor drawing): holds the colour, draws nothing.
 namespace UnityEngine
 {
 	public class Gizmos
 	{
+		public static Color color { get; set; } = Color.white;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static Color color { get; set; }
 	}
 }

@@ -1,12 +1,13 @@
-// Stand-in for Unity's UnityEngine.HeaderAttribute: the members the game calls.
+// Stand-in for Unity's UnityEngine.HeaderAttribute: a heading over fields in the Inspector.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		public HeaderAttribute(string header) { }
+		public readonly string header;
+
+		public HeaderAttribute(string header) { this.header = header; }
 	}
 }

@@ -1,12 +1,9 @@
-// Stand-in for Unity's UnityEngine.HideFlags: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.HideFlags (Unity's values; they only label objects here).
 namespace UnityEngine
 {
 	public enum HideFlags
 	{
-		HideAndDontSave, None
+		None = 0,
+		HideAndDontSave = 61
 	}
 }

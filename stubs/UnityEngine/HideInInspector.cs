@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.HideInInspector: the members the game calls.
+// Stand-in for Unity's UnityEngine.HideInInspector: a field not shown in the Inspector (no blank object fills it).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class HideInInspector : System.Attribute
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute
 	{
-		public HideInInspector() { }
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.Light: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Light: holds its intensity; lights nothing.
 namespace UnityEngine
 {
 	public sealed class Light : Behaviour
 	{
-		public float intensity { get; set; }
+		public float intensity { get; set; } = 1f;
 	}
 }

@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.MeshRenderer: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.MeshRenderer: a Renderer for the mesh of the MeshFilter beside it.
 namespace UnityEngine
 {
 	public class MeshRenderer : Renderer

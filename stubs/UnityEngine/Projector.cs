@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.Projector: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Projector: holds the material it would project.
 namespace UnityEngine
 {
 	public sealed class Projector : Behaviour

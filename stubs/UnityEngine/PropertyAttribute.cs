@@ -1,11 +1,10 @@
-// Stand-in for Unity's UnityEngine.PropertyAttribute: the members the game calls.
+// Stand-in for Unity's UnityEngine.PropertyAttribute: the base of the Inspector attributes of fields.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public abstract class PropertyAttribute : System.Attribute
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public abstract class PropertyAttribute : Attribute
 	{
 	}
 }

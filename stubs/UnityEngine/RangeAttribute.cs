@@ -1,12 +1,11 @@
-// Stand-in for Unity's UnityEngine.RangeAttribute: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.RangeAttribute: the slider range of a number field in the Inspector.
 namespace UnityEngine
 {
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public RangeAttribute(float min, float max) { }
+		public readonly float min;
+		public readonly float max;
+
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
 	}
 }

@@ -1,13 +1,21 @@
-// Stand-in for Unity's UnityEngine.Ray: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Ray: an origin and a unit direction.
 namespace UnityEngine
 {
 	public struct Ray
 	{
-		public Vector3 direction { get; set; }
-		public Vector3 origin { get; set; }
+		Vector3 mOrigin;
+		Vector3 mDirection;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			mOrigin = origin; mDirection = direction.normalized;
+		}
+
+		public Vector3 origin { get { return mOrigin; } set { mOrigin = value; } }
+		// Unity と同じく代入時に正規化する
+		public Vector3 direction { get { return mDirection; } set { mDirection = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) { return mOrigin + mDirection * distance; }
+		public override string ToString() { return "Origin: " + mOrigin + ", Dir: " + mDirection; }
 	}
 }

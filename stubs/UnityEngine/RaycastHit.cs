@@ -1,12 +1,12 @@
-// Stand-in for Unity's UnityEngine.RaycastHit: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.RaycastHit: what Physics and Collider.Raycast fill in for a hit.
 namespace UnityEngine
 {
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 }

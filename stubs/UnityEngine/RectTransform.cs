@@ -1,12 +1,12 @@
-// Stand-in for Unity's UnityEngine.RectTransform: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.RectTransform: a Transform with a rectangle (100 x 100 as Unity makes one).
 namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public Rect rect { get; }
+		internal Rect mRect = new Rect(-50f, -50f, 100f, 100f);
+
+		internal RectTransform() { }
+
+		public Rect rect { get { return mRect; } }
 	}
 }

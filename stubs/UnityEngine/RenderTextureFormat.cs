@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.RenderTextureFormat: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.RenderTextureFormat (Unity's values).
 namespace UnityEngine
 {
 	public enum RenderTextureFormat
 	{
-		ARGB32, Depth
+		ARGB32 = 0, Depth = 1
 	}
 }

@@ -1,13 +1,9 @@
-// Stand-in for Unity's UnityEngine.Resolution: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Resolution: a screen size.
 namespace UnityEngine
 {
 	public struct Resolution
 	{
-		public int height { get; set; }
 		public int width { get; set; }
+		public int height { get; set; }
 	}
 }

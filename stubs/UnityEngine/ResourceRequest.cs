@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.ResourceRequest: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.ResourceRequest: Resources.LoadAsync's answer, done next frame.
 namespace UnityEngine
 {
 	public class ResourceRequest : AsyncOperation
 	{
-		public Object asset { get; }
+		internal Object mAsset;
+
+		public Object asset { get { return mAsset; } }
 	}
 }

@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.SerializeField: the members the game calls.
+// Stand-in for Unity's UnityEngine.SerializeField: a private field that is saved with the object (Instantiate copies it).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class SerializeField : System.Attribute
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
 	{
-		public SerializeField() { }
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.SkinnedMeshRenderer: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.SkinnedMeshRenderer: a Renderer that holds its bone transforms.
 namespace UnityEngine
 {
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Transform[] bones { get; set; }
+		public Transform[] bones { get; set; } = new Transform[0];
 	}
 }

@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.Skybox: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Skybox: a camera's own sky material.
 namespace UnityEngine
 {
 	public sealed class Skybox : Behaviour

@@ -1,12 +1,9 @@
-// Stand-in for Unity's UnityEngine.SleepTimeout: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.SleepTimeout: the values of Screen.sleepTimeout.
 namespace UnityEngine
 {
 	public sealed class SleepTimeout
 	{
 		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
 	}
 }

@@ -1,12 +1,13 @@
-// Stand-in for Unity's UnityEngine.SpaceAttribute: the members the game calls.
+// Stand-in for Unity's UnityEngine.SpaceAttribute: a gap above a field in the Inspector.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
 	public class SpaceAttribute : PropertyAttribute
 	{
-		public SpaceAttribute(float height) { }
+		public readonly float height;
+
+		public SpaceAttribute(float height) { this.height = height; }
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.SpriteDrawMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.SpriteDrawMode (Unity's values).
 namespace UnityEngine
 {
 	public enum SpriteDrawMode
 	{
-		Simple, Sliced
+		Simple = 0, Sliced = 1
 	}
 }

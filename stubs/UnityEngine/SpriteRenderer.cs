@@ -1,14 +1,10 @@
-// Stand-in for Unity's UnityEngine.SpriteRenderer: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.SpriteRenderer: the sprite, tint and draw mode it would draw with.
 namespace UnityEngine
 {
 	public sealed class SpriteRenderer : Renderer
 	{
-		public Color color { get; set; }
-		public SpriteDrawMode drawMode { get; set; }
 		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+		public SpriteDrawMode drawMode { get; set; }
 	}
 }

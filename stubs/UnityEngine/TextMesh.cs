@@ -1,8 +1,4 @@
-// Stand-in for Unity's UnityEngine.TextMesh: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.TextMesh: the game only names the type.
 namespace UnityEngine
 {
 	public sealed class TextMesh : Component

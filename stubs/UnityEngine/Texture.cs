@@ -1,15 +1,11 @@
-// Stand-in for Unity's UnityEngine.Texture: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Texture: size and sampling settings of a texture that holds no image.
 namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public FilterMode filterMode { get; set; }
-		public int height { get; set; }
 		public int width { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
+		public int height { get; set; }
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.TextureFormat: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.TextureFormat (Unity's values).
 namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		ARGB32, RGB24, RGBA32
+		RGB24 = 3, RGBA32 = 4, ARGB32 = 5
 	}
 }

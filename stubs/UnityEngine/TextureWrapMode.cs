@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.TextureWrapMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.TextureWrapMode (Unity's values).
 namespace UnityEngine
 {
 	public enum TextureWrapMode
 	{
-		Clamp, Repeat
+		Repeat = 0, Clamp = 1
 	}
 }

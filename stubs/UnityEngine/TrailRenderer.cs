@@ -1,13 +1,9 @@
-// Stand-in for Unity's UnityEngine.TrailRenderer: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.TrailRenderer: whether it emits; it keeps no trail points.
 namespace UnityEngine
 {
 	public sealed class TrailRenderer : Renderer
 	{
+		public bool emitting { get; set; } = true;
 		public void Clear() { }
-		public bool emitting { get; set; }
 	}
 }

@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.WaitForSeconds: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.WaitForSeconds: a coroutine waits this many seconds of scaled time.
 namespace UnityEngine
 {
 	public sealed class WaitForSeconds : YieldInstruction
 	{
-		public WaitForSeconds(float seconds) { }
+		internal float mSeconds;
+
+		public WaitForSeconds(float seconds) { mSeconds = seconds; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.YieldInstruction.
+// Stand-in for Unity's UnityEngine.YieldInstruction: the base of the values a coroutine yields to wait.
 namespace UnityEngine
 {
 	public class YieldInstruction

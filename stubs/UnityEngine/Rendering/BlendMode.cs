@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.Rendering.BlendMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Rendering.BlendMode (Unity's values, as the shaders' blend properties take them).
 namespace UnityEngine.Rendering
 {
 	public enum BlendMode
 	{
-		One, OneMinusSrcAlpha, SrcAlpha, Zero
+		Zero = 0, One = 1, SrcAlpha = 5, OneMinusSrcAlpha = 10
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.Rendering.CullMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Rendering.CullMode (Unity's values).
 namespace UnityEngine.Rendering
 {
 	public enum CullMode
 	{
-		Back, Front, Off
+		Off = 0, Front = 1, Back = 2
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.Rendering.DefaultReflectionMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Rendering.DefaultReflectionMode (Unity's values).
 namespace UnityEngine.Rendering
 {
 	public enum DefaultReflectionMode
 	{
-		Custom, Skybox
+		Skybox = 0, Custom = 1
 	}
 }

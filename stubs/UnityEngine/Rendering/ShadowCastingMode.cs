@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.Rendering.ShadowCastingMode: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Rendering.ShadowCastingMode (Unity's values).
 namespace UnityEngine.Rendering
 {
 	public enum ShadowCastingMode
 	{
-		On
+		On = 1
 	}
 }

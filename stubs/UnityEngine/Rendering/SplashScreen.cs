@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.Rendering.SplashScreen: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Rendering.SplashScreen: there is no engine splash screen, so it is always finished.
 namespace UnityEngine.Rendering
 {
 	public class SplashScreen
 	{
-		public static bool isFinished { get; }
+		public static bool isFinished { get { return true; } }
 	}
 }

@@ -1,12 +1,9 @@
-// Stand-in for Unity's UnityEngine.SceneManagement.SceneManager: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.SceneManagement.SceneManager: scenes have no content here, so a load only
+// takes a frame (the objects in the world stay).
 namespace UnityEngine.SceneManagement
 {
 	public class SceneManager
 	{
-		public static AsyncOperation LoadSceneAsync(string sceneName) { throw new System.NotImplementedException(); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return new AsyncOperation(); }
 	}
 }

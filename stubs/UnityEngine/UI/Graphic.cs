@@ -1,13 +1,10 @@
-// Stand-in for Unity's UnityEngine.UI.Graphic: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.UI.Graphic: a uGUI element's tint and its RectTransform.
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : UI.UIBehaviour
+	public abstract class Graphic : UIBehaviour
 	{
-		public Color color { get; set; }
-		public RectTransform rectTransform { get; }
+		public Color color { get; set; } = Color.white;
+		// UI のオブジェクトの Transform は RectTransform (なければ入れ替える)
+		public RectTransform rectTransform { get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform>(); } }
 	}
 }

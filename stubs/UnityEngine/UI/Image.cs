@@ -1,11 +1,7 @@
-// Stand-in for Unity's UnityEngine.UI.Image: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.UI.Image: the game only names the type.
 namespace UnityEngine.UI
 {
-	public class Image : UI.MaskableGraphic
+	public class Image : MaskableGraphic
 	{
 	}
 }

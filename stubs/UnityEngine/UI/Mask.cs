@@ -1,11 +1,7 @@
-// Stand-in for Unity's UnityEngine.UI.Mask: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.UI.Mask: the game only names the type.
 namespace UnityEngine.UI
 {
-	public class Mask : UI.UIBehaviour
+	public class Mask : UIBehaviour
 	{
 	}
 }

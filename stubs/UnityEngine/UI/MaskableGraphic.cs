@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.MaskableGraphic.
+// Stand-in for Unity's UnityEngine.UI.MaskableGraphic: a Graphic that a Mask can clip.
 namespace UnityEngine.UI
 {
 	public abstract class MaskableGraphic : Graphic

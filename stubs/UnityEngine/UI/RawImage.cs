@@ -1,11 +1,7 @@
-// Stand-in for Unity's UnityEngine.UI.RawImage: the members the game calls.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.UI.RawImage: the texture it would show.
 namespace UnityEngine.UI
 {
-	public class RawImage : UI.MaskableGraphic
+	public class RawImage : MaskableGraphic
 	{
 		public Texture texture { get; set; }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.UIBehaviour.
+// Stand-in for Unity's UnityEngine.EventSystems.UIBehaviour, the base of the uGUI components.
 namespace UnityEngine.UI
 {
 	public abstract class UIBehaviour : MonoBehaviour
