@@ -20,7 +20,8 @@ public class EffectCamera : MonoBehaviour
 	public void Create(RenderTexture color, RenderTexture depth)
 	{
 		m_ColorTex = color;
-		GetComponent<Camera>().SetTargetBuffers(color.colorBuffer, depth.depthBuffer);
+		Camera cam = GetComponent<Camera>();
+		if (cam != null) cam.SetTargetBuffers(color.colorBuffer, depth.depthBuffer);
 	}
 
 	public void Release()

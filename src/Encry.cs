@@ -17,7 +17,8 @@ public class Encry : MonoBehaviour
 	{
 		byte[] ret = new byte[data.Length];
 		byte k = sum;
-		for ( int i = 0; i < data.Length; i++ ) {
+		for ( int i = 0; i < data.Length; i++ )
+		{
 			k = NextKey( k, i );
 			ret[i] = (byte)( ( data[i] ^ k ) + sum );
 		}
@@ -28,7 +29,8 @@ public class Encry : MonoBehaviour
 	{
 		byte[] ret = new byte[data.Length];
 		byte k = sum;
-		for ( int i = 0; i < data.Length; i++ ) {
+		for ( int i = 0; i < data.Length; i++ )
+		{
 			k = NextKey( k, i );
 			ret[i] = (byte)( (byte)( data[i] - sum ) ^ k );
 		}
@@ -63,7 +65,8 @@ public class Encry : MonoBehaviour
 		if ( data.Length != len ) return false;
 		byte[] path = s_to_byte( SingletonMonoBehaviour<cGameMgr>.Instance.GetAppPath(), len );
 		data = _ByteDecry( data, (byte)len );
-		for ( int i = 0; i < len; i++ ) {
+		for ( int i = 0; i < len; i++ )
+		{
 			if ( data[i] != path[i] ) return false;
 		}
 		return true;

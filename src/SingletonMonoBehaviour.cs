@@ -9,8 +9,10 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 
 	public static T Instance
 	{
-		get {
-			if ( instance == null ) {
+		get
+		{
+			if ( instance == null )
+			{
 				instance = (T)FindObjectOfType( typeof( T ) );
 			}
 			return instance;

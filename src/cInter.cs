@@ -34,7 +34,8 @@ public class cInter
 	{
 		if ( per <= 0f ) return 0f;
 		if ( per >= 1f ) return 1f;
-		switch ( type ) {
+		switch ( type )
+		{
 		case eInter.eAdd: return Add( per, 2 );
 		case eInter.eSub: return Sub( per, 2 );
 		case eInter.eAddSub: return AddSub( per, 2 );
@@ -108,7 +109,8 @@ public class cInter
 	{
 		if ( m_AllTime <= 0f || t <= 0f ) return;
 		m_Time += t;
-		if ( m_Time >= m_AllTime ) {
+		if ( m_Time >= m_AllTime )
+		{
 			m_Time = m_Loop ? m_Time % m_AllTime : m_AllTime;
 		}
 	}

@@ -62,14 +62,20 @@ public class cListInter
 		if ( m_End ) return;
 		m_Time += t;
 		// 0秒の区間が並んでも1回の更新で一巡より多くは回らない
-		for ( int n = 0; n <= m_List.Length; n++ ) {
+		for ( int n = 0; n <= m_List.Length; n++ )
+		{
 			float all = m_List[m_Index].GetAllTime();
 			if ( m_Time < all ) return;
-			if ( m_Index + 1 < m_List.Length ) {
+			if ( m_Index + 1 < m_List.Length )
+			{
 				m_Index++;
-			} else if ( m_Loop ) {
+			}
+			else if ( m_Loop )
+			{
 				m_Index = 0;
-			} else {
+			}
+			else
+			{
 				m_End = true;
 				return;
 			}

@@ -40,6 +40,7 @@ public class ScriptTests
 			mgr.AddLoadComicData(ed);
 		}
 		Run(mgr._LoadComicData());
+		Directory.Delete(dir, true);
 		return mgr;
 	}
 

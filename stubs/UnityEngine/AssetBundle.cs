@@ -1,48 +1,55 @@
-// Stand-in for Unity's UnityEngine.AssetBundle: a plain stand-in bundle is a FOLDER of plain files.
-// LoadFromFile(path) opens the folder `path` if it is a directory, else the folder `path + ".d"`
-// beside it (the game first checks that the file `path` exists, so a bundle x.den ships as a file
-// x.den, whose content is not read, plus the folder x.den.d/), else gives null like a missing file.
-// Assets: every file in the folder (subfolders too). GetAllAssetNames gives "assets/<path in the
-// folder>" in lower case, like Unity's lower-case asset paths; LoadAsset(name) finds a file by that
+// Stand-in for Unity's UnityEngine.AssetBundle: a plain stand-in bundle is a ZIP file of plain files
+// (the start packs each shipped folder data/**/x.den/ into the file x.den). LoadFromFile(path) reads
+// the zip at `path`; a missing or unreadable file gives null like Unity.
+// Assets: every entry of the zip (subfolders too). GetAllAssetNames gives "assets/<path in the
+// zip>" in lower case, like Unity's lower-case asset paths; LoadAsset(name) finds an entry by that
 // path or by its file name without extension, ignoring case; the asset's name is the file name
 // without extension. By extension: .png/.jpg a Texture2D (size from the header; a Sprite when a
 // Sprite is asked for), .wav/.ogg/.mp3 an AudioClip (length from the header), .prefab/.fbx a blank
-// prefab GameObject (see Resources; the file's content is not read), anything else (.txt .bytes
-// .csv ...) a TextAsset. A name with no file gives null. Assets are cached per bundle
+// prefab GameObject (see Resources; the entry's content is not read), anything else (.txt .bytes
+// .csv ...) a TextAsset. A name with no entry gives null. Assets are cached per bundle
 // and name; Unload(true) destroys them, and the bundle itself reads as null after Unload.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
-		string[] mFiles;		// フォルダ内の相対パス (区切りは '/')
-		string mDir;
+		string[] mFiles;		// zip内の相対パス (区切りは '/')
+		Dictionary<string, byte[]> mData = new Dictionary<string, byte[]>();
 		Dictionary<string, Object> mCache = new Dictionary<string, Object>();
 
-		AssetBundle(string dir)
+		AssetBundle(string path)
 		{
-			mDir = dir;
 			List<string> list = new List<string>();
-			foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+			using (ZipArchive zip = ZipFile.OpenRead(path))
 			{
-				list.Add(f.Substring(dir.Length).TrimStart('/', '\\').Replace('\\', '/'));
+				foreach (ZipArchiveEntry e in zip.Entries)
+				{
+					if (e.Name.Length == 0) continue;
+					string f = e.FullName.Replace('\\', '/');
+					using (Stream st = e.Open())
+					using (MemoryStream ms = new MemoryStream())
+					{
+						st.CopyTo(ms);
+						mData[f] = ms.ToArray();
+					}
+					list.Add(f);
+				}
 			}
 			list.Sort(StringComparer.OrdinalIgnoreCase);
 			mFiles = list.ToArray();
-			string n = Path.GetFileName(dir.TrimEnd('/', '\\'));
-			if (n.EndsWith(".d")) n = n.Substring(0, n.Length - 2);
-			name = Path.GetFileNameWithoutExtension(n);
+			name = Path.GetFileNameWithoutExtension(path);
 		}
 
 		public static AssetBundle LoadFromFile(string path)
 		{
-			if (string.IsNullOrEmpty(path)) return null;
-			if (Directory.Exists(path)) return new AssetBundle(path);
-			if (Directory.Exists(path + ".d")) return new AssetBundle(path + ".d");
-			return null;
+			if (string.IsNullOrEmpty(path) || !File.Exists(path)) return null;
+			try { return new AssetBundle(path); }
+			catch (InvalidDataException) { Debug.LogError("AssetBundle: not a bundle " + path); return null; }
 		}
 
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path)
@@ -120,7 +127,7 @@ namespace UnityEngine
 			string file = mFiles[i];
 			Object o;
 			if (mCache.TryGetValue(file, out o) && o != null) return o;
-			byte[] data = File.ReadAllBytes(Path.Combine(mDir, file));
+			byte[] data = mData[file];
 			string n = AssetName(file);
 			switch (Path.GetExtension(file).ToLowerInvariant())
 			{
