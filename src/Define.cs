@@ -314,7 +314,6 @@ public class Define
 		eTQ8500,
 
 		eTQ8500Last,
-		Story01,
 		eLS,
 		eSeNormal,
 		/// <summary>

@@ -58,7 +58,7 @@ public class SaveData
     public void SetDefaultData()
     {
         //初期設定のストーリーモードにする
-        OpenStoryFlg.SetFlg((int)Define.eStory.Story01, true);
+        OpenStoryFlg.SetFlg((int)Define.eStory.eHX200, true);
 
         //初期表示の形式
         OpenTrainFlg.SetFlg((int)Define.eOrg.Ojh100, true);
@@ -107,10 +107,10 @@ public class SaveData
     //ストーリーの開通
     public void SetOpenStory( uint [] p )
     {
-        // Story01 is forced open after loading so an empty or old save still starts somewhere.
+        // The first story is forced open after loading so an empty or old save still starts somewhere.
         OpenStoryFlg.Set( p );
         //最初のストーリーは常に開通
-        OpenStoryFlg.SetFlg((int)Define.eStory.Story01, true);
+        OpenStoryFlg.SetFlg((int)Define.eStory.eHX200, true);
     }
     public uint[] GetOpenStory()
     {

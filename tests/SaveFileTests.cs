@@ -26,9 +26,9 @@ public class SaveFileTests
 	public void NewSaveOpensFirstStoryAndTrainsButUsesNone()
 	{
 		SaveData sd = new SaveData();
-		Assert.True(sd.IsOpenStory(Define.eStory.Story01));
+		Assert.True(sd.IsOpenStory(Define.eStory.eHX200));
 		Assert.False(sd.IsOpenStory(Define.eStory.eHX200));
-		Assert.False(sd.IsClearStory(Define.eStory.Story01));
+		Assert.False(sd.IsClearStory(Define.eStory.eHX200));
 		Assert.True(sd.IsOpenTrain((int)Define.eOrg.X200));
 		Assert.False(sd.IsOpenTrain((int)Define.eOrg.H2000));
 		Assert.False(sd.IsUseTrain((int)Define.eOrg.X200));
@@ -40,7 +40,7 @@ public class SaveFileTests
 		SaveData sd = new SaveData();
 		sd.SetOpenStory(new uint[] { 1u });
 		Assert.True(sd.IsOpenStory(Define.eStory.eHX200));
-		Assert.True(sd.IsOpenStory(Define.eStory.Story01));
+		Assert.True(sd.IsOpenStory(Define.eStory.eHX200));
 		Assert.False(sd.IsOpenStory(Define.eStory.eE233));
 	}
 
@@ -107,7 +107,7 @@ public class SaveFileTests
 		gm.Load();
 		Assert.False(gm.mSaveData.IsClearStory(Define.eStory.eE233));
 		Assert.False(gm.mSaveData.IsUseTrain((int)Define.eOrg.H4050));
-		Assert.True(gm.mSaveData.IsOpenStory(Define.eStory.Story01));
+		Assert.True(gm.mSaveData.IsOpenStory(Define.eStory.eHX200));
 	}
 
 	[Fact]

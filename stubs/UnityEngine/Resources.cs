@@ -12,7 +12,8 @@
 // - When a component of the game is added to a blank object, its Inspector references are filled before its
 //   Awake: each public or [SerializeField] field (not [HideInInspector]) that is still null gets, if its type is
 //   GameObject or a component, a blank child object named after the field (with that component); if its type
-//   is another Object (an asset), a blank placeholder as above. Null arrays and lists become empty ones.
+//   is another Object (an asset), a blank placeholder as above. Null arrays and lists become empty ones, and
+//   a null field of a [Serializable] class gets a new instance (at any depth), as Unity's serializer does.
 //   Blank children are filled the same way down to a depth of 3; a field whose type is the component's own
 //   type or that of a component above it is left null, and so is every "Type.field" in keepEmpty.
 // - Blank(name) makes a blank object in the scene (the host builds the first scene's root with it).
@@ -92,7 +93,8 @@ namespace UnityEngine
 		internal static void FillBlank(Component c)
 		{
 			GameObject go = c.gameObject;
-			if (Object.IsStandIn(c.GetType()) || go.mBlankDepth >= kMaxDepth) return;
+			if (Object.IsStandIn(c.GetType())) return;
+			bool deep = go.mBlankDepth >= kMaxDepth;
 			List<Type> above = new List<Type>();
 			for (Transform t = go.transform; t != null && t.gameObject.mBlank; t = t.mParent)
 			{
@@ -103,6 +105,12 @@ namespace UnityEngine
 				Type ft = f.FieldType;
 				if (Object.IsStandIn(f.DeclaringType) || !Object.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
 				if (keepEmpty.Contains(c.GetType().Name + "." + f.Name) || keepEmpty.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
+				if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+				{
+					f.SetValue(c, Activator.CreateInstance(ft));
+					continue;
+				}
+				if (deep) continue;
 				if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
 				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
 				if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || above.Any(a => ft.IsAssignableFrom(a))) continue;
