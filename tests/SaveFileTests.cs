@@ -27,7 +27,6 @@ public class SaveFileTests
 	{
 		SaveData sd = new SaveData();
 		Assert.True(sd.IsOpenStory(Define.eStory.eHX200));
-		Assert.False(sd.IsOpenStory(Define.eStory.eHX200));
 		Assert.False(sd.IsClearStory(Define.eStory.eHX200));
 		Assert.True(sd.IsOpenTrain((int)Define.eOrg.X200));
 		Assert.False(sd.IsOpenTrain((int)Define.eOrg.H2000));
