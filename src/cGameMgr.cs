@@ -973,9 +973,9 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
             string str = GetAppPath() + "/" + "SystemSS.dat";
             if (Loader.FileChk(str) == true)
             {
-                FileStream fs = File.OpenRead(str);
-                BinaryReader sr = new BinaryReader(fs);
-
+                using (FileStream fs = File.OpenRead(str))
+                using (BinaryReader sr = new BinaryReader(fs))
+                {
                 sr.ReadBytes(16);
                 // The checksum byte and the 7 random bytes are unused for this file.
                 sr.ReadByte();
@@ -985,9 +985,7 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
                 mSaveData.SetClearStory(Load(sr));
                 mSaveData.SetOpenTrain(Load(sr));
                 mSaveData.SetUseTrain(Load(sr));
-
-                sr.Close();
-                fs.Close();
+                }
             }
 
             return true;

@@ -97,13 +97,14 @@ public class SaveFileTests
 	}
 
 	[Fact]
-	public void BrokenSaveLeavesOnlyTheDefaults()
+	public void BrokenSaveIsRewrittenFromTheDefaults()
 	{
 		cGameMgr gm = NewMgr();
 		File.WriteAllBytes(gm.GetAppPath() + "/SystemSS.dat", new byte[20]);
 		gm.mSaveData.SetClearStory(Define.eStory.eE233);
 		gm.mSaveData.UseTrain(Define.eOrg.H4050);
-		gm.Load();
+		Assert.True(gm.Load());
+		Assert.NotEqual(20, new FileInfo(gm.GetAppPath() + "/SystemSS.dat").Length);
 		Assert.False(gm.mSaveData.IsClearStory(Define.eStory.eE233));
 		Assert.False(gm.mSaveData.IsUseTrain((int)Define.eOrg.H4050));
 		Assert.True(gm.mSaveData.IsOpenStory(Define.eStory.eHX200));
