@@ -156,8 +156,7 @@ public class CharaSelChara : MonoBehaviour {
 
 		TukaCreate();
 
-		// TakumiScale is created with 6 entries, but Set is called with indices up to 10.
-		TakumiScale.Create(6);
+		TakumiScale.Create(11);
 		// Scale X grows from 0 to 1 and then swings between 1 and -1, so the portrait flips back
 		// and forth.
 		TakumiScale.Set(0,cInter.eInter.eAdd,0f,1f,0.125f);

@@ -1,6 +1,6 @@
-// Stand-in for NGUI's UILabel: holds its text and font data, and prints its text to standard output
-// when it changes while the label is shown, or at the end of the frame in which a label with text is
-// shown (unless its text was printed since), so a run shows what a player sees.
+// Stand-in for NGUI's UILabel: holds its text and font data, and prints its text to standard output at
+// the end of a frame in which it changed or the label was shown, if the label is still shown then, so a
+// run shows what a player sees.
 using UnityEngine;
 
 public class UILabel : UIWidget
@@ -26,11 +26,7 @@ public class UILabel : UIWidget
 				return;
 			}
 			mText = value;
-			if (IsShown())
-			{
-				mIsPend = false;
-				Print();
-			}
+			mIsPend = true;
 		}
 	}
 
@@ -42,7 +38,7 @@ public class UILabel : UIWidget
 
 	void LateUpdate()
 	{
-		if (mIsPend)
+		if (mIsPend && IsShown())
 		{
 			mIsPend = false;
 			Print();

@@ -6,7 +6,7 @@
 // path or by its file name without extension, ignoring case; the asset's name is the file name
 // without extension. By extension: .png/.jpg a Texture2D (size from the header; a Sprite when a
 // Sprite is asked for), .wav/.ogg/.mp3 an AudioClip (length from the header), .prefab/.fbx a blank
-// prefab GameObject (see Resources; the entry's content is not read), anything else (.txt .bytes
+// prefab GameObject (see Resources; a .prefab's text holds its values), anything else (.txt .bytes
 // .csv ...) a TextAsset. A name with no entry gives null. Assets are cached per bundle
 // and name; Unload(true) destroys them, and the bundle itself reads as null after Unload.
 using System;
@@ -147,6 +147,7 @@ namespace UnityEngine
 			case ".fbx":
 				GameObject go = Resources.Blank(n);
 				go.mAsset = true;
+				go.mValues = Resources.ReadValues(System.Text.Encoding.UTF8.GetString(data));
 				o = go;
 				break;
 			default:

@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Collider: every collider is an oriented box in the world (its
 // local box moved by the transform's position and rotation and scaled by lossyScale; BoxCollider:
 // center and size, MeshCollider: its mesh's bounds). Physics tests these boxes each frame.
-// As in Unity, a disabled collider or one on an inactive object has empty bounds and is not hit.
+// As in Unity, a disabled collider, one on an inactive object or one without a shape has empty bounds and
+// is not hit.
 using System;
 using System.Collections.Generic;
 
@@ -21,8 +22,11 @@ namespace UnityEngine
 
 		internal bool IsLive
 		{
-			get { return this != null && enabled && gameObject != null && gameObject.activeInHierarchy; }
+			get { return this != null && enabled && gameObject != null && gameObject.activeInHierarchy && HasShape; }
 		}
+
+		// 形があるか (メッシュの無い MeshCollider には無い)
+		internal virtual bool HasShape { get { return true; } }
 
 		internal Box WorldBox()
 		{

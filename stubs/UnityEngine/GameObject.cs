@@ -12,6 +12,7 @@ namespace UnityEngine
 		[NonSerialized] internal bool mAsset;		// Resources のプレハブ (シーンの外)
 		[NonSerialized] internal bool mBlank;		// 中身のない代わりのオブジェクト (Resources.cs 参照)
 		[NonSerialized] internal int mBlankDepth;
+		[NonSerialized] internal Dictionary<string, string[]> mValues;	// プレハブの値 "Type.field" (Resources.cs 参照)
 		[NonSerialized] internal bool mDontDestroy;
 		[NonSerialized] Transform mTransform;
 

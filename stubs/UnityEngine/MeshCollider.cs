@@ -8,6 +8,8 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 
+		internal override bool HasShape { get { return sharedMesh != null && sharedMesh.vertices != null && sharedMesh.vertices.Length > 0; } }
+
 		internal override void LocalBox(out Vector3 c, out Vector3 s)
 		{
 			c = Vector3.zero;

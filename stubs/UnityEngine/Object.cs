@@ -92,7 +92,7 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name);
 			dst.mActive = parent != null && src.mActive;
-			dst.tag = src.tag; dst.layer = src.layer; dst.mBlank = src.mBlank; dst.mBlankDepth = src.mBlankDepth;
+			dst.tag = src.tag; dst.layer = src.layer; dst.mBlank = src.mBlank; dst.mBlankDepth = src.mBlankDepth; dst.mValues = src.mValues;
 			dst.hideFlags = src.hideFlags;
 			if (src.transform is RectTransform) dst.MakeRect().mRect = ((RectTransform)src.transform).mRect;
 			Transform st = src.transform, dt = dst.transform;
