@@ -166,8 +166,8 @@ public class BGMPlayer : MonoBehaviour {
 			Loop_Player.UnPause();
 			Loop_Player.time = stop_time;
 			Loop_Player.Play();
-			// Resuming fades from the current level up to 100 over 1 second.
-			Vol(100f,1f);
+			// Resuming fades from the current level up to full volume over 1 second.
+			Vol(1f,1f);
 			toStop = false;
 
 			yield return new WaitForSeconds(0.02f);
@@ -203,7 +203,7 @@ public class BGMPlayer : MonoBehaviour {
 		Loop_Player.UnPause();
 		Loop_Player.time = stop_time;
 		Loop_Player.Play();
-		Vol(100f,1f);
+		Vol(1f,1f);
 		toStop = false;
 		StartCoroutine(ResumeChk());
 	}

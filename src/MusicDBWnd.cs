@@ -149,8 +149,7 @@ public class MusicDBWnd : UIInputTree {
 	/// </summary>
 	private void ChangeMusicDB() {
 		try {
-			// MusicDBList is not cleared here, so the reloaded rows are appended after the
-			// existing ones.
+			MusicDBList.Clear();
 			cGameMgr.Instance.Loader.UnloadAssetBundle("music_db");
 			MusicDBAB						= cGameMgr.Instance.Loader.GetAssetBundle("music_db");
 			StartCoroutine(LoadTbl());

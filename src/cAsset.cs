@@ -298,8 +298,8 @@ public class cAssetLoader : ClassBase
 			// so they are dropped here rather than unloaded again.
 			if ( mAssetBundleList[i] == null ){
 				mAssetBundleList.RemoveAt( i );
-				// Removal shifts the later entries down, so the scan restarts.
-				i = 0;
+				// Removal shifts the later entries down, so the scan restarts from the first entry.
+				i = -1;
 			}
 			else mAssetBundleList[i].Unload( true );
 		}
@@ -317,7 +317,7 @@ public class cAssetLoader : ClassBase
             if ( mAssetBundleList[i] != null && mAssetBundleList[i].name.CompareTo( asset_name ) == 0 )
             {
                 mAssetBundleList.RemoveAt( i );
-                i = 0;
+                i = -1;
             }
         }
 
@@ -953,7 +953,7 @@ public class cAssetLoader : ClassBase
             if ( mAssetBundleList[i] == null )
             {
                 mAssetBundleList.RemoveAt( i ) ;
-                i = 0;
+                i = -1;
             }
         }
     }
@@ -968,7 +968,7 @@ public class cAssetLoader : ClassBase
             if ( mAssetBundleList[i] == null )
             {
                 mAssetBundleList.RemoveAt( i ) ;
-                i = 0;
+                i = -1;
             }
             else if ( mAssetBundleList[i] != null && mAssetBundleList[i].name == asset_name )
             {
@@ -1004,7 +1004,7 @@ public class cAssetLoader : ClassBase
             if ( mAssetBundleList[i] == null )
             {
                 mAssetBundleList.RemoveAt( i );
-                i = 0;
+                i = -1;
             }
             else if ( mAssetBundleList[i] != null && mAssetBundleList[i].name == asset_name )
             {
