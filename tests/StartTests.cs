@@ -107,6 +107,19 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
+	public void O1_TheOpeningsFirstTrainRunsAlongTheRails()
+	{
+		TrainWheel w = Boot("", 240).GetTrainOrg(0).GetTopTrainBody().pTrack(0).FrontWheel;
+		RailPos a = w.GetRailPos(0f);
+		Run(30);
+		RailPos b = w.GetRailPos(0f);
+		// a から b まで線路を前へたどった長さ
+		float d = b.p - a.p;
+		for (RailLine l = a.r; l != b.r; l = l.Next[0]) d += l.GetLength();
+		Assert.InRange(d, 10f, 100f);
+	}
+
+	[Fact]
 	public void M1_SkipIsIgnoredWhileLoadingThenLeadsThroughTheLogoToTheMenu()
 	{
 		cGameMgr gm = Boot("50 Return down\n51 Return up\n" + ToMenu, 120);
