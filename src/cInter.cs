@@ -91,10 +91,10 @@ public class cInter
 		Set( type, end, time );
 	}
 
-	//is_chk_set が false なら毎回今の値から向かい直す
+	//毎フレーム同じ終点で呼ばれても進行中の補間は続ける (向かい直すと eAdd などが進まない)
 	public void MathChangeEnd( eInter type, float end, float time, bool is_chk_set = true )
 	{
-		if ( is_chk_set && end == m_End ) return;
+		if ( end == m_End ) return;
 		Set( type, end, time );
 	}
 

@@ -73,4 +73,19 @@ public class FrameworkTests
 		ls.UpdateTime();
 		Assert.All(ls.mSplitter, s => Assert.Equal(0, s.StoryStart));
 	}
+
+	[Fact]
+	public void MeterSetEveryFrameReachesItsTargetInTheEaseTime()
+	{
+		// DekiBody は毎フレーム同じ値で SetMeter (MathChangeEnd, is_chk_set false) してから UpdateMeter する
+		NewMgr();
+		DekiMeter m = new GameObject("meter").AddComponent<DekiMeter>();
+		m.RotT = new GameObject("rot").transform;
+		for (int i = 0; i < 20; i++)
+		{
+			m.SetMeter(110f);
+			m.UpdateMeter(1f / 60f);
+		}
+		Assert.Equal(250f, m.RotT.localEulerAngles.z, 2);
+	}
 }

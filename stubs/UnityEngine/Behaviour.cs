@@ -4,6 +4,7 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		internal bool mEnabled = true;
+		[System.NonSerialized] internal bool mOn;	// OnEnable を送った (OnDisable はまだ)
 
 		public bool enabled
 		{
@@ -13,7 +14,7 @@ namespace UnityEngine
 				if (mEnabled == value) return;
 				mEnabled = value;
 				if (!mAwoken || mDestroyed || !gameObject.activeInHierarchy) return;
-				PlayerLoop.Call(this, value ? "OnEnable" : "OnDisable");
+				PlayerLoop.SetOn(this, value);
 			}
 		}
 		public bool isActiveAndEnabled { get { return mEnabled && mAwoken && !mDestroyed && gameObject.activeInHierarchy; } }

@@ -28,7 +28,7 @@ namespace UnityEngine
 		internal void DestroyComponent()
 		{
 			Behaviour b = this as Behaviour;
-			if (b != null && b.mEnabled && mAwoken && mGameObject.activeInHierarchy) PlayerLoop.Call(this, "OnDisable");
+			if (b != null && b.mEnabled && mAwoken && mGameObject.activeInHierarchy) PlayerLoop.SetOn(b, false);
 			PlayerLoop.StopCoroutines(this);
 			if (mAwoken) PlayerLoop.Call(this, "OnDestroy");
 			mDestroyed = true;

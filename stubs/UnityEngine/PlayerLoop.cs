@@ -130,7 +130,7 @@ namespace UnityEngine
 			Call(c, "Awake");
 			sStart.Add(c);
 			Behaviour b = c as Behaviour;
-			if (b != null && b.mEnabled && !c.mDestroyed && c.mGameObject.activeInHierarchy) Call(c, "OnEnable");
+			if (b != null && b.mEnabled && !c.mDestroyed && c.mGameObject.activeInHierarchy) SetOn(b, true);
 		}
 
 		// go が階層の中でアクティブになった: 上から順に Awake / OnEnable
@@ -141,12 +141,20 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) return;
 				if (c.mDestroyed) continue;
 				if (!c.mAwoken) Wake(c);
-				else if (c is Behaviour && ((Behaviour)c).mEnabled) Call(c, "OnEnable");
+				else if (c is Behaviour && ((Behaviour)c).mEnabled) SetOn((Behaviour)c, true);
 			}
 			foreach (Transform ch in go.transform.mChildren.ToArray())
 			{
 				if (ch.gameObject.mActive && go.activeInHierarchy) Activate(ch.gameObject);
 			}
+		}
+
+		// OnEnable / OnDisable は一度ずつ (有効化の途中で先に起こされた子に二度送らない)
+		internal static void SetOn(Behaviour b, bool on)
+		{
+			if (b.mOn == on) return;
+			b.mOn = on;
+			Call(b, on ? "OnEnable" : "OnDisable");
 		}
 
 		// go が非アクティブになった: OnDisable、コルーチンは止まる
@@ -155,7 +163,7 @@ namespace UnityEngine
 			foreach (Component c in go.mComponents.ToArray())
 			{
 				if (c.mDestroyed) continue;
-				if (c.mAwoken && c is Behaviour && ((Behaviour)c).mEnabled) Call(c, "OnDisable");
+				if (c.mAwoken && c is Behaviour && ((Behaviour)c).mEnabled) SetOn((Behaviour)c, false);
 				StopCoroutines(c);
 			}
 			foreach (Transform ch in go.transform.mChildren.ToArray())

@@ -5,10 +5,11 @@ namespace UnityEngine
 	{
 		internal const float kFrame = 1f / 60f;
 		static double sTime;
+		static float sDelta = kFrame;	// フレームの始めの timeScale で決まる (途中で変えても次のフレームから)
 
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float deltaTime { get { return kFrame * timeScale; } }
+		public static float deltaTime { get { return sDelta; } }
 		public static float unscaledDeltaTime { get { return kFrame; } }
 		public static float time { get { return (float)sTime; } }
 		public static float unscaledTime { get { return (float)(frameCount / 60.0); } }
@@ -18,6 +19,7 @@ namespace UnityEngine
 		internal static void NextFrame()
 		{
 			frameCount++;
+			sDelta = kFrame * timeScale;
 			sTime += kFrame * (double)timeScale;
 		}
 		internal static void Reset()
@@ -25,6 +27,7 @@ namespace UnityEngine
 			frameCount = 0;
 			timeScale = 1f;
 			sTime = 0;
+			sDelta = kFrame;
 		}
 	}
 }
