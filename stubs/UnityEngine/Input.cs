@@ -7,6 +7,10 @@
 //                                            (a key is a KeyCode name or number; '#' starts a comment)
 // Mouse buttons are the keys Mouse0-Mouse6. An axis reads 0 until the script moves it; mouseScrollDelta.y is the
 // axis "Mouse ScrollWheel".
+// The pointer (NGUI's UICamera in the game): nothing is laid out, so a line "<frame> click <path> [x]" names the
+// object that the pointer clicks, the first active one whose path of names ends with <path> (<path>[n]: the n-th,
+// from 0); PlayerLoop sends it OnHover(true), OnPress(true), OnPress(false), OnClick, OnHover(false). x (0..1,
+// default 0.5) is how far across the screen the pointer is: mousePosition.x = x * Screen.width.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,12 +27,15 @@ namespace UnityEngine
 			public bool down;
 			public string axis;
 			public float value;
+			public string click;
 		}
 
 		static List<Ev> sEvents = new List<Ev>();
 		static HashSet<int> sHeld = new HashSet<int>();
 		static HashSet<int> sPrev = new HashSet<int>();
 		static Dictionary<string, float> sAxis = new Dictionary<string, float>();
+		internal static List<string> sClicks = new List<string>();
+		public static Vector3 mousePosition { get; private set; }
 
 		public static void Script(KeyCode key, int downFrame, int upFrame)
 		{
@@ -46,8 +53,14 @@ namespace UnityEngine
 				string line = raw.Split('#')[0].Trim();
 				if (line.Length == 0) continue;
 				string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-				if (w.Length != 3) throw new FormatException("key script: " + raw);
+				bool click = w.Length > 2 && w[1] == "click";
+				if (w.Length != 3 && !(click && w.Length == 4)) throw new FormatException("key script: " + raw);
 				int frame = int.Parse(w[0], CultureInfo.InvariantCulture);
+				if (click)
+				{
+					sEvents.Add(new Ev { frame = frame, click = w[2], value = w.Length > 3 ? float.Parse(w[3], CultureInfo.InvariantCulture) : 0.5f });
+					continue;
+				}
 				string arg = w[2].ToLowerInvariant();
 				if (arg == "down" || arg == "up")
 				{
@@ -62,10 +75,12 @@ namespace UnityEngine
 		internal static void NextFrame()
 		{
 			sPrev = new HashSet<int>(sHeld);
+			sClicks.Clear();
 			int now = Time.frameCount;
 			foreach (Ev e in sEvents.Where(e => e.frame <= now).OrderBy(e => e.frame).ToList())
 			{
-				if (e.axis != null) sAxis[e.axis] = e.value;
+				if (e.click != null) { sClicks.Add(e.click); mousePosition = new Vector3(e.value * Screen.width, Screen.height * 0.5f, 0f); }
+				else if (e.axis != null) sAxis[e.axis] = e.value;
 				else if (e.down) sHeld.Add(e.key);
 				else sHeld.Remove(e.key);
 			}
@@ -73,7 +88,8 @@ namespace UnityEngine
 		}
 		internal static void Reset()
 		{
-			sEvents.Clear(); sHeld.Clear(); sPrev.Clear(); sAxis.Clear();
+			sEvents.Clear(); sHeld.Clear(); sPrev.Clear(); sAxis.Clear(); sClicks.Clear();
+			mousePosition = Vector3.zero;
 		}
 
 		public static bool GetKey(KeyCode key) { return sHeld.Contains((int)key); }

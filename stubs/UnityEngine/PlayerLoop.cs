@@ -41,6 +41,7 @@ namespace UnityEngine
 		{
 			Time.NextFrame();
 			Input.NextFrame();
+			foreach (string path in Input.sClicks) Click(path);
 			List<Component> start = sStart;
 			sStart = new List<Component>();
 			foreach (Component c in start)
@@ -179,6 +180,26 @@ namespace UnityEngine
 				if (co.mOwner == (object)owner && (routine == null || co.mRoutine == routine)) co.Stop();
 			}
 		}
+
+		// ポインタのクリック (Input のスクリプト): 名前の道が path で終わるアクティブなオブジェクトの最初 (path[n] なら n 番目) へ
+		static void Click(string path)
+		{
+			int n = 0, b = path.EndsWith("]") ? path.LastIndexOf('[') : -1;
+			if (b > 0) { n = int.Parse(path.Substring(b + 1, path.Length - b - 2)); path = path.Substring(0, b); }
+			List<GameObject> hit = sObjects.FindAll(g => !g.mDestroyed && g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + path));
+			GameObject go = n < hit.Count ? hit[n] : null;
+			if (go == null)
+			{
+				Debug.LogError("click: no active object " + path);
+				return;
+			}
+			Send(go, "OnHover", true);
+			Send(go, "OnPress", true);
+			Send(go, "OnPress", false);
+			Send(go, "OnClick", null);
+			Send(go, "OnHover", false);
+		}
+		static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
 
 		// go のコンポーネントすべてにメッセージを送る (Physics の OnTriggerEnter など)
 		internal static void Send(GameObject go, string name, object arg)

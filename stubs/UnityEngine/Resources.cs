@@ -24,8 +24,10 @@
 //   the prefab, a copy of it or one of their blank children, the field gets the value: numbers, enum names,
 //   strings, "x,y,z" vectors; an array or a list takes one cell an element.
 //   For a GameObject or component field the value is the local position "x,y,z" of its blank child (in an
-//   array, one blank child a cell, "-" for none); in an array of assets a cell names a placeholder. A key
-//   "name/Type.field" holds only on the object of that name (a field's blank child is named after the field).
+//   array, one blank child a cell, "-" for none), and a second value may name another such field of the same
+//   component, whose object becomes the child's parent (the prefab's hierarchy); in an array of assets a cell
+//   names a placeholder. A key "name/Type.field" holds only on the object of that name (a field's blank child
+//   is named after the field).
 // - Blank(name, values) makes a blank object in the scene with those values (the host builds the first scene's
 //   root with it).
 using System;
@@ -136,7 +138,13 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(ft))
 			{
 				GameObject g = cur as GameObject ?? (cur as Component)?.gameObject;
-				if (g != null) g.transform.localPosition = (Vector3)Parse(typeof(Vector3), v[0]);
+				if (g == null) return;
+				if (v.Length > 1)
+				{
+					object p = Object.AllFields(c.GetType()).First(x => x.Name == v[1]).GetValue(c);
+					g.transform.SetParent((p as GameObject)?.transform ?? ((Component)p).transform, false);
+				}
+				g.transform.localPosition = (Vector3)Parse(typeof(Vector3), v[0]);
 				return;
 			}
 			bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Screen: a 1920 x 1080 screen; SetResolution takes effect at the end of the frame, as in Unity.
+// Stand-in for Unity's UnityEngine.Screen: a 1920 x 1080 screen; SetResolution takes effect at the end of the frame, as in Unity,
+// and prints the new mode, so that a run shows it.
 namespace UnityEngine
 {
 	public sealed class Screen
@@ -21,6 +22,7 @@ namespace UnityEngine
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			sNewW = width; sNewH = height; sNewFull = fullscreen;
+			System.Console.WriteLine("[Screen] " + width + "x" + height + (fullscreen ? " full screen" : " window"));
 		}
 
 		internal static void EndOfFrame() { sW = sNewW; sH = sNewH; sFull = sNewFull; }

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The options from the menu (OptionWnd, MenuSceneMgr, cGameMgr's save files), run from the real start as
+// StartTests does: keys and pointer clicks from the key script, the written file read back by the next boot.
+public class OptionTests : IDisposable
+{
+	// The opening skips to the menu, then options (mode 3: two steps left) as player/keys/options.txt
+	const string ToOption = "150 Return down\n151 Return up\n200 Return down\n201 Return up\n360 Return down\n361 Return up\n" +
+		"500 LeftArrow down\n501 LeftArrow up\n510 LeftArrow down\n511 LeftArrow up\n520 Return down\n521 Return up\n";
+
+	string mGame;
+	StringWriter mLog = new StringWriter();
+
+	static string FindData()
+	{
+		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
+		{
+			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
+		}
+		throw new DirectoryNotFoundException("data/InGameData");
+	}
+
+	// 初回は新しいゲームフォルダ、次からは同じフォルダで起動する
+	cGameMgr Boot(string keys, int frames)
+	{
+		PlayerLoop.Reset();
+		if (mGame == null)
+		{
+			mGame = Path.Combine(Path.GetTempPath(), "h16_" + Guid.NewGuid().ToString("N"));
+			GameFolder.Make(FindData(), mGame);
+		}
+		Application.SetGameFolder(mGame);
+		Input.Script(keys);
+		SceneRoot.Create().SetActive(true);
+		TextWriter out_ = Console.Out;
+		Console.SetOut(mLog);
+		try { PlayerLoop.Run(frames); }
+		finally { Console.SetOut(out_); }
+		return cGameMgr.Instance;
+	}
+
+	public void Dispose()
+	{
+		PlayerLoop.Reset();
+		Resources.keepEmpty.Clear();
+	}
+
+	[Fact]
+	public void M6_AToggleAndAVolumeChangedInTheWindowAreSavedToOptionDat()
+	{
+		Boot(ToOption + "560 click mOptionWnd/RainBtn\n570 click mOptionWnd/BGMVol 0.25\n580 click mOptionWnd/SaveBtn\n", 590);
+		cGameMgr gm = Boot("", 20);
+		Assert.False(gm.mSaveData.IsRain());
+		Assert.Equal(0.25f, gm.MasterBGMVol.Get());
+		Assert.True(gm.mSaveData.IsRef());
+	}
+
+	[Fact]
+	public void M7_TheResolutionPickedFromTheScreensListIsApplied()
+	{
+		Boot(ToOption + "560 click mOptionWnd/ResBtn\n580 click mSelectWnd/mGrid/SelectBtnBase(Clone)[1]\n", 600);
+		Assert.Equal(1600, Screen.width);
+		Assert.Contains("[Screen] 1600x900 full screen\n", mLog.ToString());
+	}
+
+	[Fact]
+	public void M8_TheMenuMusicChosenOnTheSoundTabIsPreviewedAndKeptForTheNextMenu()
+	{
+		cGameMgr gm = Boot(ToOption + "560 click TabBtn/TabBtnList2\n590 click MenuBGMSel/Right\n600 click mOptionWnd/PlayMenuBGMBtn\n660 click mOptionWnd/SaveBtn\n", 670);
+		Assert.Equal("menu_bgm1", gm.SoundMgr.MenuBGM.Title);
+		Assert.True(gm.mMenuSceneMgr.MenuBGMPlayer.IsPlay());
+		Assert.Equal(5001, gm.mMenuSceneMgr.MenuBGMPlayer.BGMNo);
+		Assert.Equal(1, Boot("", 20).MenuBGMIndex);
+	}
+
+	[Fact]
+	public void M10_AButtonRebindIsSavedToKeyconfigDatAndDefaultResetsOnlyTheMemory()
+	{
+		cGameMgr gm = Boot(ToOption + "560 click mOptionWnd/KeyConfigBtn\n575 click mKeyConfigUI/ABtn\n590 Z down\n592 Z up\n" +
+			"600 click mKeyConfigUI/SaveBtn\n610 click mKeyConfigUI/DefaultBtn\n", 620);
+		Assert.Equal(KeyCode.Joystick1Button0, gm.mKeyData[0].SpeedUp);
+		Assert.Contains("[UILabel ABtnLabel] Z\n", mLog.ToString());
+		Assert.Equal(KeyCode.Z, Boot("", 20).mKeyData[0].SpeedUp);
+	}
+
+	[Fact]
+	public void M11_AStorySlotsChosenTrackIsSavedToMusicListDat()
+	{
+		cGameMgr gm = Boot(ToOption + "560 click mOptionWnd/MusicBtn\n575 click MusicSelEntity(Clone)/mBtn[1]\n590 click MusicInfoEntity(Clone)/SelectBtn[4]\n" +
+			"610 click mCustomMusicWnd/SaveBtn\n", 620);
+		Assert.Equal(4u, gm.SaveMusicList[1]);
+		Assert.Equal(4u, Boot("", 20).SaveMusicList[1]);
+		Assert.Equal(10000u, cGameMgr.Instance.SaveMusicList[0]);
+	}
+}
