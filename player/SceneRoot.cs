@@ -30,6 +30,8 @@ public static class SceneRoot
 		mgr.mSceneMgr.mMainCamera = mgr.mMainCamera;
 		mgr.mSceneMgr.mLightCamera = mgr.mMainCamera.m_LightCam = mgr.LightCam;
 		mgr.mSceneMgr.mBlindCamera = mgr.mMainCamera.BSCam;
+		// スクリーンショットはメインカメラが撮る (ScreenCaptureChk は起動のとき ScreeenCapture に加わる)
+		mgr.mMainCamera.gameObject.AddComponent<ScreenCaptureChk>().ChkCam = mgr.mMainCamera.GetComponent<Camera>();
 		return root;
 	}
 }

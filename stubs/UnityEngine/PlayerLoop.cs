@@ -3,7 +3,8 @@
 //   active object, or when its object becomes active), then calls PlayerLoop.Step() once a frame, or
 //   Run(maxFrames), which steps until Application.Quit() or the frame limit. Reset() empties the world.
 // One frame: Time and Input move on; Start of the components not started yet; Physics.Step (triggers,
-// collisions); Update; coroutines and Invoke; LateUpdate; then the frame's Destroy calls (OnDisable, OnDestroy).
+// collisions); Update; coroutines and Invoke; LateUpdate; OnPostRender on the objects of enabled cameras (by camera
+// depth: the cameras draw nothing); then the frame's Destroy calls (OnDisable, OnDestroy).
 // Messages are found by name on the component's type (private ones too) and cached per type; an exception
 // in one is printed like Unity's log and the frame goes on.
 using System;
@@ -22,6 +23,7 @@ namespace UnityEngine
 		internal static List<Object> sDestroyQueue = new List<Object>();
 		static List<Component> sUpdate = new List<Component>();
 		static List<Component> sLateUpdate = new List<Component>();
+		static List<Component> sPostRender = new List<Component>();
 		static List<Component> sStart = new List<Component>();
 		static Dictionary<Type, Dictionary<string, MethodInfo>> sMessages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
@@ -71,6 +73,10 @@ namespace UnityEngine
 			{
 				if (c.mStarted && Live(c)) Call(c, "LateUpdate");
 			}
+			// 描画: 有効なカメラのオブジェクトに OnPostRender (手前のカメラほど後)
+			List<Component> post = sPostRender.FindAll(c => c.mStarted && Live(c) && CamOf(c) != null);
+			post.Sort((a, b) => CamOf(a).depth.CompareTo(CamOf(b).depth));
+			foreach (Component c in post) Call(c, "OnPostRender");
 			// フレームの終わり: Destroy されたものを消す
 			while (sDestroyQueue.Count > 0)
 			{
@@ -82,6 +88,7 @@ namespace UnityEngine
 			sComponents.RemoveAll(c => c.mDestroyed);
 			sUpdate.RemoveAll(c => c.mDestroyed);
 			sLateUpdate.RemoveAll(c => c.mDestroyed);
+			sPostRender.RemoveAll(c => c.mDestroyed);
 			Screen.EndOfFrame();
 		}
 
@@ -102,7 +109,7 @@ namespace UnityEngine
 				foreach (Component c in g.mComponents) c.mDestroyed = true;
 			}
 			sObjects.Clear(); sComponents.Clear(); sCoroutines.Clear(); sInvokes.Clear(); sDestroyQueue.Clear();
-			sUpdate.Clear(); sLateUpdate.Clear(); sStart.Clear();
+			sUpdate.Clear(); sLateUpdate.Clear(); sPostRender.Clear(); sStart.Clear();
 			Time.Reset();
 			Input.Reset();
 			Resources.Reset();
@@ -121,6 +128,14 @@ namespace UnityEngine
 			sComponents.Add(c);
 			if (Find(c.GetType(), "Update") != null) sUpdate.Add(c);
 			if (Find(c.GetType(), "LateUpdate") != null) sLateUpdate.Add(c);
+			if (Find(c.GetType(), "OnPostRender") != null) sPostRender.Add(c);
+		}
+
+		// c のオブジェクトの有効なカメラ (GetComponent は白紙のオブジェクトに足すので使わない)
+		static Camera CamOf(Component c)
+		{
+			Camera cam = c.mGameObject.mComponents.Find(k => k is Camera) as Camera;
+			return cam != null && Live(cam) ? cam : null;
 		}
 
 		// Awake (と OnEnable)。Start は次の Step で

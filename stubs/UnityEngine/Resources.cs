@@ -26,8 +26,8 @@
 //   For a GameObject or component field the value is the local position "x,y,z" of its blank child (in an
 //   array, one blank child a cell, "-" for none), and a second value may name another such field of the same
 //   component, whose object becomes the child's parent (the prefab's hierarchy); in an array of assets a cell
-//   names a placeholder. A key "name/Type.field" holds only on the object of that name (a field's blank child
-//   is named after the field).
+//   names a placeholder; a cell "!x,y,z" makes a child that starts inactive (a slot the code takes when free).
+//   A key "name/Type.field" holds only on the object of that name (a field's blank child is named after the field).
 // - Blank(name, values) makes a blank object in the scene with those values (the host builds the first scene's
 //   root with it).
 using System;
@@ -155,7 +155,12 @@ namespace UnityEngine
 			{
 				if (!typeof(Object).IsAssignableFrom(et)) l.Add(Parse(et, v[i]));
 				else if (v[i] == "-") l.Add(null);
-				else if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)) l.Add(Child(c.gameObject, f.Name + i, et, (Vector3)Parse(typeof(Vector3), v[i])));
+				else if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et))
+				{
+					object k = Child(c.gameObject, f.Name + i, et, (Vector3)Parse(typeof(Vector3), v[i].TrimStart('!')));
+					if (v[i][0] == '!') ((k as Component)?.gameObject ?? (GameObject)k).SetActive(false);
+					l.Add(k);
+				}
 				else l.Add(Placeholder(et, v[i]));
 			}
 			if (list) { f.SetValue(c, l); return; }
