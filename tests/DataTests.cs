@@ -11,15 +11,6 @@ using Xunit;
 // sits on an inactive object, so its boot does not run; the loaders are called one by one.
 public class DataTests
 {
-	static string FindData()
-	{
-		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-		{
-			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
-		}
-		throw new DirectoryNotFoundException("data/InGameData");
-	}
-
 	static void SetInstance<T>(T v) where T : MonoBehaviour
 	{
 		foreach (FieldInfo f in typeof(SingletonMonoBehaviour<T>).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
@@ -39,7 +30,7 @@ public class DataTests
 	public void ShippedDataLoadsThroughTheGameReaders()
 	{
 		string game = Path.Combine(Path.GetTempPath(), "h9_" + Guid.NewGuid().ToString("N"));
-		GameFolder.Make(FindData(), game);
+		GameFolder.Make(StartRun.FindData(), game);
 		Application.SetGameFolder(game);
 		GameObject go = new GameObject("mgr");
 		go.SetActive(false);

@@ -6,45 +6,8 @@ using Xunit;
 // Line mode (free-run time attack) from the real start (player/), as `Player.exe --keys player/keys/line.txt` runs
 // it: the first story unlocks H2000, then the shelf, one train, script 2900, the clock, the goal's record file
 // (cGameMgr.SaveRecord / LoadRecord, TrainUI, RecordWnd) and the options' time ranking (TimeRanking).
-public class LineModeTests : IDisposable
+public class LineModeTests : StartRun
 {
-	string mGame;
-	StringWriter mLog = new StringWriter();
-
-	static string FindData()
-	{
-		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-		{
-			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
-		}
-		throw new DirectoryNotFoundException("data/InGameData");
-	}
-
-	cGameMgr Boot(int frames)
-	{
-		PlayerLoop.Reset();
-		mGame = Path.Combine(Path.GetTempPath(), "h17_" + Guid.NewGuid().ToString("N"));
-		GameFolder.Make(FindData(), mGame);
-		Application.SetGameFolder(mGame);
-		Input.Script(File.ReadAllText(Path.Combine(FindData(), "../player/keys/line.txt")));
-		SceneRoot.Create().SetActive(true);
-		return Run(frames);
-	}
-
-	public void Dispose()
-	{
-		PlayerLoop.Reset();
-		Resources.keepEmpty.Clear();
-	}
-
-	cGameMgr Run(int frames)
-	{
-		TextWriter out_ = Console.Out;
-		Console.SetOut(mLog);
-		try { PlayerLoop.Run(frames); }
-		finally { Console.SetOut(out_); }
-		return cGameMgr.Instance;
-	}
 
 	string[] Records()
 	{
@@ -54,7 +17,7 @@ public class LineModeTests : IDisposable
 	[Fact]
 	public void M4_LineModeRacesOneTrainFromTheShelfWithTheFreeRunStartScript()
 	{
-		cGameMgr gm = Boot(2000);
+		cGameMgr gm = Boot(Keys("line.txt"), 2000);
 		Assert.True(gm.IsFreeRunMode());
 		Assert.Equal(Define.eStory.eHX200, gm.SelectStory);
 		Assert.Equal(new[] { Define.eOrg.H2000 }, gm.SelTrain);
@@ -69,7 +32,7 @@ public class LineModeTests : IDisposable
 	[Fact]
 	public void R11_TheClockStopsAtTheGoalAndTheRecordFileHoldsTimeAndTrain()
 	{
-		cGameMgr gm = Boot(2850);
+		cGameMgr gm = Boot(Keys("line.txt"), 2850);
 		Assert.Equal(0, gm.WinTrain);
 		Assert.True(gm.TrainUI.RecordUITree.activeSelf);
 		float sec = gm.TrainUI.Time_Sec;
@@ -94,7 +57,7 @@ public class LineModeTests : IDisposable
 	[Fact]
 	public void M18_TheRankingListsTheStagesRecordsFastestFirstAndRejectsATamperedCopy()
 	{
-		cGameMgr gm = Boot(2850);
+		cGameMgr gm = Boot(Keys("line.txt"), 2850);
 		string dir = Path.Combine(mGame, "Record");
 		string run = Path.Combine(dir, "stage0_run.rec");
 		File.Move(Records()[0], run);

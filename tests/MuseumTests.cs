@@ -7,55 +7,17 @@ using Xunit;
 // player/keys/museum.txt` runs them (MenuSceneMgr, TrainSelect, MuseamBase, MusiumWnd, MusiumCamera, ScreenCapture).
 // The museum's cursor starts on train 0 (TrainSelect.SetCurPos), which a fresh save has not got: the test's own
 // call unlocks it and saves, as the first story's clear does.
-public class MuseumTests : IDisposable
+public class MuseumTests : StartRun
 {
-	// The opening skips to the menu (StartTests), then right twice to mode 2 and confirm
-	const string ToMenu = "150 Return down\n151 Return up\n200 Return down\n201 Return up\n360 Return down\n361 Return up\n";
 	const string ToMuseum = ToMenu + "500 RightArrow down\n501 RightArrow up\n510 RightArrow down\n511 RightArrow up\n520 Return down\n521 Return up\n" +
 		"560 Return down\n561 Return up\n";
 
-	string mGame;
-	StringWriter mLog = new StringWriter();
-
-	static string FindData()
-	{
-		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-		{
-			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
-		}
-		throw new DirectoryNotFoundException("data/InGameData");
-	}
-
 	// 新しいゲームフォルダで列車 0 を開けて保存し、もう一度起動して frames だけ回す
-	cGameMgr Boot(string keys, int frames)
+	cGameMgr BootUnlocked(string keys, int frames)
 	{
-		PlayerLoop.Reset();
-		mGame = Path.Combine(Path.GetTempPath(), "h18_" + Guid.NewGuid().ToString("N"));
-		GameFolder.Make(FindData(), mGame);
-		Application.SetGameFolder(mGame);
-		Input.Script("");
-		SceneRoot.Create().SetActive(true);
-		Run(5).UseTrain(Define.eOrg.H2000);
+		Boot("", 5).UseTrain(Define.eOrg.H2000);
 		Assert.True(cGameMgr.Instance.Save());
-		PlayerLoop.Reset();
-		Input.Script(keys);
-		SceneRoot.Create().SetActive(true);
-		return Run(frames);
-	}
-
-	public void Dispose()
-	{
-		PlayerLoop.Reset();
-		Resources.keepEmpty.Clear();
-	}
-
-	cGameMgr Run(int frames)
-	{
-		TextWriter out_ = Console.Out;
-		Console.SetOut(mLog);
-		try { PlayerLoop.Run(frames); }
-		finally { Console.SetOut(out_); }
-		return cGameMgr.Instance;
+		return Boot(keys, frames);
 	}
 
 	// ScreenShot/ の PNG ひとつ: 署名と IHDR の幅と高さ
@@ -75,7 +37,7 @@ public class MuseumTests : IDisposable
 	[Fact]
 	public void M20_PrintScreenInTheMenuWritesOneScreenSizedPng()
 	{
-		cGameMgr gm = Boot(ToMenu + "480 Print down\n481 Print up\n", 490);
+		cGameMgr gm = BootUnlocked(ToMenu + "480 Print down\n481 Print up\n", 490);
 		Assert.Single(Shot());
 		Assert.False(gm.mScreeenCapture.IsCap);
 		Assert.Contains("ScreenCapDepth:0 " + mGame + "/ScreenShot/", mLog.ToString());
@@ -84,7 +46,7 @@ public class MuseumTests : IDisposable
 	[Fact]
 	public void M19_TheGalleryTakesTheStageFromThePickerAndShowsTrainZeroInTheMuseum()
 	{
-		cGameMgr gm = Boot(ToMuseum.Replace("560 Return", "540 click MuseumStageTree/Right\n560 Return"), 760);
+		cGameMgr gm = BootUnlocked(ToMuseum.Replace("560 Return", "540 click MuseumStageTree/Right\n560 Return"), 760);
 		Assert.Equal(1, gm.MuseumStage);
 		Assert.True(gm.mMenuSceneMgr.MusiumMode && gm.IsMusiumMode());
 		Assert.Equal(new[] { Define.eOrg.H2000 }, gm.SelTrain);
@@ -96,7 +58,7 @@ public class MuseumTests : IDisposable
 	[Fact]
 	public void M19_ADragMovesTheCameraWithinItsLimitsAndEscapeLeavesTheMuseum()
 	{
-		cGameMgr gm = Boot(ToMuseum + "760 Mouse0 down\n760 MouseX 20\n760 MouseY 10\n790 Mouse0 up\n", 840);
+		cGameMgr gm = BootUnlocked(ToMuseum + "760 Mouse0 down\n760 MouseX 20\n760 MouseY 10\n790 Mouse0 up\n", 840);
 		Vector3 p = gm.mMenuSceneMgr.mMusiumCamera.MovePos.transform.localPosition;
 		Assert.Equal(5f, p.x, 3);
 		Assert.Equal(-5f, p.y, 3);
@@ -113,7 +75,7 @@ public class MuseumTests : IDisposable
 	{
 		string k = ToMuseum;
 		for (int i = 0; i < 4; i++) k += (760 + i * 20) + " click mMusiumWnd/ForBtn\n";
-		cGameMgr gm = Boot(k, 850);
+		cGameMgr gm = BootUnlocked(k, 850);
 		Assert.Equal(19, gm.mMenuSceneMgr.mOptionWnd.mMusiumWnd.for_no);
 	}
 
@@ -128,7 +90,7 @@ public class MuseumTests : IDisposable
 	public void M19_TheTurbineSpinsUpAndHoldsTheMuseumUntilItEnds()
 	{
 		// JR2000 は購入確認の後ろ: テスト自身の呼び出しで使えるようにする
-		cGameMgr gm = Boot(ToMenu + "500 RightArrow down\n501 RightArrow up\n510 RightArrow down\n511 RightArrow up\n520 Return down\n521 Return up\n", 540);
+		cGameMgr gm = BootUnlocked(ToMenu + "500 RightArrow down\n501 RightArrow up\n510 RightArrow down\n511 RightArrow up\n520 Return down\n521 Return up\n", 540);
 		gm.mSaveData.UseTrain(Define.eOrg.JR2000);
 		TrainSelect ts = gm.mMenuSceneMgr.mTrainSelect;
 		IconRot jr = ts.IconList.Find(x => x.Index == (int)Define.eOrg.JR2000);
@@ -151,7 +113,7 @@ public class MuseumTests : IDisposable
 	[Fact]
 	public void M20_TheMuseumsCameraButtonWritesAScreenshot()
 	{
-		cGameMgr gm = Boot(ToMuseum + "760 click mMusiumWnd/CamBtn\n", 780);
+		cGameMgr gm = BootUnlocked(ToMuseum + "760 click mMusiumWnd/CamBtn\n", 780);
 		Assert.Single(Shot());
 		Assert.False(gm.mScreeenCapture.IsCap);
 	}
@@ -161,7 +123,7 @@ public class MuseumTests : IDisposable
 	{
 		// Left Shift を押したまま Right Shift
 		string sh = "{0} LeftShift down\n{1} RightShift down\n{2} RightShift up\n{2} LeftShift up\n";
-		cGameMgr gm = Boot(ToMenu + string.Format(sh, 480, 481, 482), 490);
+		cGameMgr gm = BootUnlocked(ToMenu + string.Format(sh, 480, 481, 482), 490);
 		Assert.False(gm.ShowComic);
 		Assert.False(gm.mMsgWnd.ViewTree.activeSelf);
 		Assert.Contains("[UILabel Label] 表示をオフにしました", mLog.ToString());

@@ -11,49 +11,13 @@ using Xunit;
 // LoadURL), the track database, the music catalogue (MusicDBWnd) and the external pages, run from the real start
 // as StartTests does. Downloads come from python3's http.server on 127.0.0.1, serving a folder the test makes;
 // GAME_URL_MAP points the code's address there.
-public class NoticeAndMusicTests : IDisposable
+public class NoticeAndMusicTests : StartRun
 {
-	// The opening skips to the menu, then options (mode 3: two steps left) as player/keys/options.txt
-	const string ToMenu = "150 Return down\n151 Return up\n200 Return down\n201 Return up\n360 Return down\n361 Return up\n";
-	const string ToOption = ToMenu + "500 LeftArrow down\n501 LeftArrow up\n510 LeftArrow down\n511 LeftArrow up\n520 Return down\n521 Return up\n";
 	// The stage music window, its first row's track picker (MusicSelWnd)
 	const string ToMusic = ToOption + "560 click mOptionWnd/MusicBtn\n575 click MusicSelEntity(Clone)/mBtn[1]\n";
 
-	string mGame;
-	StringWriter mLog = new StringWriter();
 	Process mServer;
 	string mRoot;
-
-	static string FindData()
-	{
-		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-		{
-			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
-		}
-		throw new DirectoryNotFoundException("data/InGameData");
-	}
-
-	// 新しいゲームフォルダ (prepare はその中を変える) で起動して frames だけ回す
-	cGameMgr Boot(string keys, int frames, Action<string> prepare = null)
-	{
-		PlayerLoop.Reset();
-		mGame = Path.Combine(Path.GetTempPath(), "h19_" + Guid.NewGuid().ToString("N"));
-		GameFolder.Make(FindData(), mGame);
-		prepare?.Invoke(mGame + "/InGameData/");
-		Application.SetGameFolder(mGame);
-		Input.Script(keys);
-		SceneRoot.Create().SetActive(true);
-		return Run(frames);
-	}
-
-	cGameMgr Run(int frames)
-	{
-		TextWriter out_ = Console.Out;
-		Console.SetOut(mLog);
-		try { PlayerLoop.Run(frames); }
-		finally { Console.SetOut(out_); }
-		return cGameMgr.Instance;
-	}
 
 	// HTTP は実時間で進むので、条件が立つまで 1 フレームずつ回す (20 秒まで)
 	void Wait(Func<bool> done)
@@ -89,10 +53,9 @@ public class NoticeAndMusicTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_URL_MAP", "http://www.download-host.example/=http://127.0.0.1:" + port + "/");
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		PlayerLoop.Reset();
-		Resources.keepEmpty.Clear();
+		base.Dispose();
 		Environment.SetEnvironmentVariable("GAME_URL_MAP", null);
 		if (mServer != null)
 		{

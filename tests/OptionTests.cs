@@ -5,48 +5,9 @@ using Xunit;
 
 // The options from the menu (OptionWnd, MenuSceneMgr, cGameMgr's save files), run from the real start as
 // StartTests does: keys and pointer clicks from the key script, the written file read back by the next boot.
-public class OptionTests : IDisposable
+public class OptionTests : StartRun
 {
-	// The opening skips to the menu, then options (mode 3: two steps left) as player/keys/options.txt
-	const string ToOption = "150 Return down\n151 Return up\n200 Return down\n201 Return up\n360 Return down\n361 Return up\n" +
-		"500 LeftArrow down\n501 LeftArrow up\n510 LeftArrow down\n511 LeftArrow up\n520 Return down\n521 Return up\n";
 
-	string mGame;
-	StringWriter mLog = new StringWriter();
-
-	static string FindData()
-	{
-		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-		{
-			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
-		}
-		throw new DirectoryNotFoundException("data/InGameData");
-	}
-
-	// 初回は新しいゲームフォルダ、次からは同じフォルダで起動する
-	cGameMgr Boot(string keys, int frames)
-	{
-		PlayerLoop.Reset();
-		if (mGame == null)
-		{
-			mGame = Path.Combine(Path.GetTempPath(), "h16_" + Guid.NewGuid().ToString("N"));
-			GameFolder.Make(FindData(), mGame);
-		}
-		Application.SetGameFolder(mGame);
-		Input.Script(keys);
-		SceneRoot.Create().SetActive(true);
-		TextWriter out_ = Console.Out;
-		Console.SetOut(mLog);
-		try { PlayerLoop.Run(frames); }
-		finally { Console.SetOut(out_); }
-		return cGameMgr.Instance;
-	}
-
-	public void Dispose()
-	{
-		PlayerLoop.Reset();
-		Resources.keepEmpty.Clear();
-	}
 
 	[Fact]
 	public void M6_AToggleAndAVolumeChangedInTheWindowAreSavedToOptionDat()

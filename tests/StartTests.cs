@@ -7,54 +7,9 @@ using Xunit;
 // The real start (player/): the shipped data copied to a game folder, the first scene's root, a key script and the
 // player loop, as `Player.exe --keys` runs them. Boot, opening, menu and quit are the first-commit code (cGameMgr,
 // Opening, MenuSceneMgr); the tests read the files, the log and the game's state.
-public class StartTests : IDisposable
+public class StartTests : StartRun
 {
-	// The opening skips: the caution, to the logo, to the menu (player/keys/quit.txt)
-	const string ToMenu = "150 Return down\n151 Return up\n200 Return down\n201 Return up\n360 Return down\n361 Return up\n";
 
-	string mGame;
-	StringWriter mLog = new StringWriter();
-
-	static string FindData()
-	{
-		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-		{
-			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
-		}
-		throw new DirectoryNotFoundException("data/InGameData");
-	}
-
-	// 新しいゲームフォルダ (prepare はその中を変える) で起動して frames だけ回す
-	cGameMgr Boot(string keys, int frames, Action<string> prepare = null)
-	{
-		PlayerLoop.Reset();
-		if (prepare != null || mGame == null)
-		{
-			mGame = Path.Combine(Path.GetTempPath(), "h10_" + Guid.NewGuid().ToString("N"));
-			GameFolder.Make(FindData(), mGame);
-			prepare?.Invoke(mGame + "/InGameData/");
-		}
-		Application.SetGameFolder(mGame);
-		Input.Script(keys);
-		SceneRoot.Create().SetActive(true);
-		return Run(frames);
-	}
-
-	// SceneRoot.Create fills the stand-in's keepEmpty, which the other tests' blank objects must not see
-	public void Dispose()
-	{
-		PlayerLoop.Reset();
-		Resources.keepEmpty.Clear();
-	}
-
-	cGameMgr Run(int frames)
-	{
-		TextWriter out_ = Console.Out;
-		Console.SetOut(mLog);
-		try { PlayerLoop.Run(frames); }
-		finally { Console.SetOut(out_); }
-		return cGameMgr.Instance;
-	}
 
 	[Fact]
 	public void S1_BootWritesTheSettingFilesAndFoldersButNoProgress()

@@ -5,61 +5,19 @@ using Xunit;
 
 // Story mode from the real start (player/): the menu's book shelf, the first story's race and its end, as
 // `Player.exe --keys player/keys/story.txt` runs them (MenuSceneMgr, BookSelect, cGameMgr, ScriptEngine).
-public class StoryRaceTests : IDisposable
+public class StoryRaceTests : StartRun
 {
-	string mGame;
-	StringWriter mLog = new StringWriter();
-
-	static string FindData()
-	{
-		for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-		{
-			if (Directory.Exists(Path.Combine(d, "data", "InGameData"))) return Path.Combine(d, "data");
-		}
-		throw new DirectoryNotFoundException("data/InGameData");
-	}
-
-	cGameMgr Boot(string keys, int frames)
-	{
-		PlayerLoop.Reset();
-		mGame = Path.Combine(Path.GetTempPath(), "h15_" + Guid.NewGuid().ToString("N"));
-		GameFolder.Make(FindData(), mGame);
-		Application.SetGameFolder(mGame);
-		Input.Script(keys);
-		SceneRoot.Create().SetActive(true);
-		return Run(frames);
-	}
-
-	public void Dispose()
-	{
-		PlayerLoop.Reset();
-		Resources.keepEmpty.Clear();
-	}
-
-	cGameMgr Run(int frames)
-	{
-		TextWriter out_ = Console.Out;
-		Console.SetOut(mLog);
-		try { PlayerLoop.Run(frames); }
-		finally { Console.SetOut(out_); }
-		return cGameMgr.Instance;
-	}
-
-	static string Keys()
-	{
-		return File.ReadAllText(Path.Combine(FindData(), "../player/keys/story.txt"));
-	}
 
 	// player/keys/story.txt without the throttle
 	static string NoThrottle()
 	{
-		return string.Join("\n", Array.FindAll(Keys().Split('\n'), l => !l.Contains("Joystick1Button0")));
+		return string.Join("\n", Array.FindAll(Keys("story.txt").Split('\n'), l => !l.Contains("Joystick1Button0")));
 	}
 
 	[Fact]
 	public void M3_TheLockedBookIsRefusedAndTheOpenFirstBookGoesStraightToTheRace()
 	{
-		cGameMgr gm = Boot(Keys(), 550);
+		cGameMgr gm = Boot(Keys("story.txt"), 550);
 		Assert.Equal(Define.eStory.eTQ8500Last, gm.mMenuSceneMgr.mBookSelect.BookIconList[gm.mMenuSceneMgr.mBookSelect.ModeSelCur].StoryIndex);
 		Assert.False(gm.mMenuSceneMgr.IstoBtl);
 		Assert.Equal(Define.eStory.eStoryMax, gm.mMenuSceneMgr.mBookSelect.SelectStory);
@@ -91,7 +49,7 @@ public class StoryRaceTests : IDisposable
 	[Fact]
 	public void R10_T5_TheThrottleWinsAtTheGoalTheChapterIsSavedAndTheMenuComesBack()
 	{
-		cGameMgr gm = Boot(Keys(), 1650);
+		cGameMgr gm = Boot(Keys("story.txt"), 1650);
 		Assert.Equal(0, gm.WinTrain);
 		Assert.True(gm.mMenuSceneMgr.IsInit);
 		Assert.True(File.Exists(Path.Combine(mGame, "SystemSS.dat")));
