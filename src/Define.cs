@@ -258,7 +258,10 @@ public class Define
 
 	public enum eOrg
 	{
-		H2000,
+		// 既定の2形式 (SaveData.SetDefaultData) は選択リストの枠を共有する: Ojh100 は先頭の H2000、Keikyu600 は Yuri。
+		// 同じ値の名前のどれを ToString が返すかは並びで決まる: この並びで本来の形式名が返る (SearchOrg とデータ名が使う)
+		Ojh100,
+		H2000 = Ojh100,
 		X200,
 		H4050,
 		H7011,
@@ -289,14 +292,13 @@ public class Define
 		H7001,
 		K80,
 		Yuri,
+		Keikyu600 = Yuri,
 		AE86,
 		Deki,
 		MIZ1000,
 		KB1300,
 		K9,
-		Keikyu600,
 		MC86,
-		Ojh100,
 		/// <summary>
 		/// SelectMax is both the count that SearchOrg loops to and the value it returns when no
 		/// name matches. New trains must go before it.

@@ -23,14 +23,18 @@ public class SaveFileTests
 	}
 
 	[Fact]
-	public void NewSaveOpensFirstStoryAndTrainsButUsesNone()
+	public void NewSaveOpensFirstStoryAndTrainsAndUsesTheTwoStarters()
 	{
 		SaveData sd = new SaveData();
 		Assert.True(sd.IsOpenStory(Define.eStory.eHX200));
 		Assert.False(sd.IsClearStory(Define.eStory.eHX200));
 		Assert.True(sd.IsOpenTrain((int)Define.eOrg.X200));
-		Assert.False(sd.IsOpenTrain((int)Define.eOrg.H2000));
 		Assert.False(sd.IsUseTrain((int)Define.eOrg.X200));
+		// Ojh100 and Keikyu600 share the select list's slots of H2000 (the first cursor) and Yuri
+		Assert.True(sd.IsOpenTrain((int)Define.eOrg.H2000) && sd.IsUseTrain((int)Define.eOrg.H2000));
+		Assert.True(sd.IsOpenTrain((int)Define.eOrg.Yuri) && sd.IsUseTrain((int)Define.eOrg.Yuri));
+		// a purchase-checked train stays unusable
+		Assert.False(sd.IsUseTrain((int)Define.eOrg.KQ21XX));
 	}
 
 	[Fact]
@@ -47,7 +51,7 @@ public class SaveFileTests
 	public void NewTrainsCountAsOpenEvenWithoutTheirFlag()
 	{
 		SaveData sd = new SaveData();
-		Assert.Equal(34, sd.GetOpenTrainCnt());
+		Assert.Equal(35, sd.GetOpenTrainCnt());
 		sd.SetOpenTrain(new uint[2]);
 		Assert.Equal(24, sd.GetOpenTrainCnt());
 		Assert.False(sd.IsOpenTrain((int)Define.eOrg.Mu2000));
