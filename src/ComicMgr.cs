@@ -11,7 +11,8 @@ using UnityEngine;
 // // で始まる行は飛ばす。
 //   IMG <名前>    画像。出てきた順に 0,1,2… (SET_COMIC の画像番号)。comic バンドルの <名前>、
 //                 バンドルが無ければ InGameData/comic/<名前>.png
-//   SE <名前>     効果音。出てきた順に番号 (PLAY_SE / STOP_SE)。comic バンドルの <名前>
+//   SE <名前>     効果音。出てきた順に番号 (PLAY_SE / STOP_SE)。comic バンドルの <名前>、
+//                 バンドルが無ければ comicse バンドルの <名前>
 //   BGM <名前>    曲。出てきた順に番号 (PLAY_BGM など)。bgm/<名前>.den
 //   KOMA <数>     コマの数 (コマ番号 0〜数-1)
 //   それ以外      コマンド 1 つ: ScriptEngine.eCmd の名前から先頭の e を除いたもの (WAIT,
@@ -143,6 +144,7 @@ public class ComicMgr : MonoBehaviour
 
 		string[] line		= SingletonMonoBehaviour<cGameMgr>.Instance.ReadTblLine(text);
 		AssetBundle ab		= loader.GetAssetBundle("comic");
+		AssetBundle se_ab	= (ab != null) ? ab : loader.GetAssetBundle("comicse");
 		ComicScript sc		= new ComicScript();
 		List<string[]> cmd	= new List<string[]>();
 
@@ -167,7 +169,7 @@ public class ComicMgr : MonoBehaviour
 				break;
 			case "SE":
 				sc.SEFileList.Add(s[1]);
-				sc.SEList.Add((ab != null) ? loader.LoadAudioClip(ab, s[1]) : null);
+				sc.SEList.Add((se_ab != null) ? loader.LoadAudioClip(se_ab, s[1]) : null);
 				break;
 			case "BGM":
 				{
@@ -609,6 +611,7 @@ public class ComicMgr : MonoBehaviour
 		mScriptEngine.mStationCheckerMgr.mStationList.Clear();
 		mScriptEngine.SearchedSC = null;
 		mScriptEngine.EndScriptCam();
+		mScriptEngine.RemoveScriptTrain();
 
 		LoadComicList.Clear();
 		RainList.Clear();

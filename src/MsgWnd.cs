@@ -119,7 +119,6 @@ public class MsgWnd : ClassBase {
         if (MsgPos >= mMsg.Length)
         {
             MsgPos = mMsg.Length;
-            MsgWait = 0;
             if (EndFlg == false)
             {
                 EndFlg = true;

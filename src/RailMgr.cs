@@ -108,11 +108,37 @@ public class RailMgr : MonoBehaviour
 				r.DosanData = tbl.DosanList[i];
 			}
 		}
+		for (int i = 0; i < tbl.AmbDataList.Length; i++)
+		{
+			CreateAmb(tbl.AmbDataList[i], amb);
+		}
 		yield return null;
 		if (CreateComp != null)
 		{
 			CreateComp(true);
 		}
+	}
+
+	// 障害物: 線路の点に置く箱 (TrainCollision の ParentBody は無し)。AmbMgr に登録して、ステージと一緒に消える
+	void CreateAmb(StageTblMgr.AmbData d, AmbMgr amb)
+	{
+		RailLine l = GetRailLine(d.rail, d.no);
+		if (l == null || amb == null)
+		{
+			Debug.LogError("Amb Rail Err!! " + d.rail + " " + d.no);
+			return;
+		}
+		GameObject obj = new GameObject();
+		obj.name = "Amb" + d.type;
+		obj.transform.parent = l.transform;
+		obj.transform.localPosition = new Vector3(0f, 1f, 0f);
+		obj.transform.localRotation = Quaternion.identity;
+		BoxCollider box = obj.AddComponent<BoxCollider>();
+		box.size = new Vector3(3f, 3f, 2f);
+		TrainCollision col = obj.AddComponent<TrainCollision>();
+		col.ColliderType = d.type;
+		col.mCollider = box;
+		amb.AddAmb(obj.AddComponent<AmbObj>());
 	}
 
 	static void Link(RailLine from, RailLine to)

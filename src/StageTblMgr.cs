@@ -29,6 +29,8 @@ using UnityEngine;
    Dosan:   <rows>     same columns; becomes Rail.DosanData of rail rail_no (type 10 = jump)
    Cpu:     <rows>     rail  run_type  min_len  max_len  max_speed  min_speed  p1
    Station: <rows>     name  sub_name  rail_no  pos
+   Amb:     <rows>     rail  no  type   an obstacle (AmbObj with a TrainCollision, ParentBody null) at point no
+            (lane*100 + index) of rail; type = TrainBody.eTrainCollider name (StopAMBObj, Sound_S ...)
    Fade:    <rows>     ab  res_name   (loading picture)
  The trigger boxes of Event, Rain, Cpu and Station rows sit at the first point of lane 0 of their rail.
 */
@@ -51,6 +53,14 @@ public class StageTblMgr : MonoBehaviour
 		public Vector3[] pos;
 	}
 
+	// Amb: の1行
+	public class AmbData
+	{
+		public int rail;
+		public int no;
+		public TrainBody.eTrainCollider type;
+	}
+
 	public Define.eStory Story;
 	public int Dir = 1;
 	public float LaneW = 8f;
@@ -61,6 +71,7 @@ public class StageTblMgr : MonoBehaviour
 	public event_data[] DosanList = new event_data[0];
 	public cpu_data[] CpuDataList = new cpu_data[0];
 	public StationData[] StationDataList = new StationData[0];
+	public AmbData[] AmbDataList = new AmbData[0];
 	public FadeImage[] FadeImageList;
 
 	/// <summary>
@@ -129,6 +140,9 @@ public class StageTblMgr : MonoBehaviour
 				case "Station:":
 					StationDataList = Array.ConvertAll(rows, ReadStation);
 					break;
+				case "Amb:":
+					AmbDataList = Array.ConvertAll(rows, ReadAmb);
+					break;
 				case "Fade:":
 					FadeImageList = Array.ConvertAll(rows, ReadFade);
 					break;
@@ -159,6 +173,7 @@ public class StageTblMgr : MonoBehaviour
 		DosanList = new event_data[0];
 		CpuDataList = new cpu_data[0];
 		StationDataList = new StationData[0];
+		AmbDataList = new AmbData[0];
 		FadeImageList = null;
 	}
 
@@ -239,6 +254,15 @@ public class StageTblMgr : MonoBehaviour
 		d.sub_name = t[1];
 		d.rail_no = int.Parse(t[2]);
 		d.pos = float.Parse(t[3]);
+		return d;
+	}
+
+	static AmbData ReadAmb(string[] t)
+	{
+		AmbData d = new AmbData();
+		d.rail = int.Parse(t[0]);
+		d.no = int.Parse(t[1]);
+		d.type = (TrainBody.eTrainCollider)Enum.Parse(typeof(TrainBody.eTrainCollider), t[2].Trim());
 		return d;
 	}
 

@@ -75,8 +75,6 @@ public class Tag
         // end.
         t.Init();
         int len = all.Length;
-        // pos only moves forward when a tag is consumed; plain characters advance i but not pos,
-        // so after plain text the returned pos is still copy_pos.
         int pos = copy_pos;
         for (int i = copy_pos; i < len; ++i)
         {
@@ -88,7 +86,7 @@ public class Tag
                     sub = all.Substring(i, 4);
                     if (sub == "<BR>")
                     {
-                        pos += 4;
+                        pos = i + 4;
                         dst += "\n";
                         t.Put = 3;
                         return pos;
@@ -152,9 +150,7 @@ public class Tag
                             string num = all.Substring(i + 5, 3);
                             t.Put = 1;
                             t.Param = int.Parse(num);
-                            // Adds the distance to the '>', not past it, so the result is one
-                            // short of the character after the tag.
-                            pos += end - i;
+                            pos = end + 1;
                             return pos;
                         }
                         else
@@ -166,7 +162,7 @@ public class Tag
                     else if (sub == "</FC>")
                     {
                         t.Put = 7;
-                        pos += 5;
+                        pos = i + 5;
                         dst += "[-]";
                         return pos;
                     }
@@ -177,7 +173,7 @@ public class Tag
                     sub = all.Substring(i, 6);
                     if (sub == "<PAGE>")
                     {
-                        pos += 6;
+                        pos = i + 6;
                         t.Put = 2;
                         return pos;
                     }

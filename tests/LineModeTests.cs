@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Line mode (free-run time attack) from the real start (player/), as `Player.exe --keys player/keys/line.txt` runs
-// it: the first story unlocks H2000, then the shelf, one train, script 2900, the clock, the goal's record file
+// it: the shelf, H2000 (usable in a new game), script 2900, the clock, the goal's record file
 // (cGameMgr.SaveRecord / LoadRecord, TrainUI, RecordWnd) and the options' time ranking (TimeRanking).
 public class LineModeTests : StartRun
 {
@@ -17,7 +17,7 @@ public class LineModeTests : StartRun
 	[Fact]
 	public void M4_LineModeRacesOneTrainFromTheShelfWithTheFreeRunStartScript()
 	{
-		cGameMgr gm = Boot(Keys("line.txt"), 2000);
+		cGameMgr gm = Boot(Keys("line.txt"), 800);
 		Assert.True(gm.IsFreeRunMode());
 		Assert.Equal(Define.eStory.eHX200, gm.SelectStory);
 		Assert.Equal(new[] { Define.eOrg.H2000 }, gm.SelTrain);
@@ -32,7 +32,7 @@ public class LineModeTests : StartRun
 	[Fact]
 	public void R11_TheClockStopsAtTheGoalAndTheRecordFileHoldsTimeAndTrain()
 	{
-		cGameMgr gm = Boot(Keys("line.txt"), 2850);
+		cGameMgr gm = Boot(Keys("line.txt"), 1650);
 		Assert.Equal(0, gm.WinTrain);
 		Assert.True(gm.TrainUI.RecordUITree.activeSelf);
 		float sec = gm.TrainUI.Time_Sec;
@@ -57,7 +57,7 @@ public class LineModeTests : StartRun
 	[Fact]
 	public void M18_TheRankingListsTheStagesRecordsFastestFirstAndRejectsATamperedCopy()
 	{
-		cGameMgr gm = Boot(Keys("line.txt"), 2850);
+		cGameMgr gm = Boot(Keys("line.txt"), 1650);
 		string dir = Path.Combine(mGame, "Record");
 		string run = Path.Combine(dir, "stage0_run.rec");
 		File.Move(Records()[0], run);

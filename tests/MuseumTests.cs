@@ -5,20 +5,11 @@ using Xunit;
 
 // The museum (gallery), screenshots and the UI switch from the real start (player/), as `Player.exe --keys
 // player/keys/museum.txt` runs them (MenuSceneMgr, TrainSelect, MuseamBase, MusiumWnd, MusiumCamera, ScreenCapture).
-// The museum's cursor starts on train 0 (TrainSelect.SetCurPos), which a fresh save has not got: the test's own
-// call unlocks it and saves, as the first story's clear does.
+// The museum's cursor starts on train 0 (TrainSelect.SetCurPos), H2000, which a new game has usable.
 public class MuseumTests : StartRun
 {
 	const string ToMuseum = ToMenu + "500 RightArrow down\n501 RightArrow up\n510 RightArrow down\n511 RightArrow up\n520 Return down\n521 Return up\n" +
 		"560 Return down\n561 Return up\n";
-
-	// 新しいゲームフォルダで列車 0 を開けて保存し、もう一度起動して frames だけ回す
-	cGameMgr BootUnlocked(string keys, int frames)
-	{
-		Boot("", 5).UseTrain(Define.eOrg.H2000);
-		Assert.True(cGameMgr.Instance.Save());
-		return Boot(keys, frames);
-	}
 
 	// ScreenShot/ の PNG ひとつ: 署名と IHDR の幅と高さ
 	string[] Shot()
@@ -37,7 +28,7 @@ public class MuseumTests : StartRun
 	[Fact]
 	public void M20_PrintScreenInTheMenuWritesOneScreenSizedPng()
 	{
-		cGameMgr gm = BootUnlocked(ToMenu + "480 Print down\n481 Print up\n", 490);
+		cGameMgr gm = Boot(ToMenu + "480 Print down\n481 Print up\n", 490);
 		Assert.Single(Shot());
 		Assert.False(gm.mScreeenCapture.IsCap);
 		Assert.Contains("ScreenCapDepth:0 " + mGame + "/ScreenShot/", mLog.ToString());
@@ -46,7 +37,7 @@ public class MuseumTests : StartRun
 	[Fact]
 	public void M19_TheGalleryTakesTheStageFromThePickerAndShowsTrainZeroInTheMuseum()
 	{
-		cGameMgr gm = BootUnlocked(ToMuseum.Replace("560 Return", "540 click MuseumStageTree/Right\n560 Return"), 760);
+		cGameMgr gm = Boot(ToMuseum.Replace("560 Return", "540 click MuseumStageTree/Right\n560 Return"), 760);
 		Assert.Equal(1, gm.MuseumStage);
 		Assert.True(gm.mMenuSceneMgr.MusiumMode && gm.IsMusiumMode());
 		Assert.Equal(new[] { Define.eOrg.H2000 }, gm.SelTrain);
@@ -58,7 +49,7 @@ public class MuseumTests : StartRun
 	[Fact]
 	public void M19_ADragMovesTheCameraWithinItsLimitsAndEscapeLeavesTheMuseum()
 	{
-		cGameMgr gm = BootUnlocked(ToMuseum + "760 Mouse0 down\n760 MouseX 20\n760 MouseY 10\n790 Mouse0 up\n", 840);
+		cGameMgr gm = Boot(ToMuseum + "760 Mouse0 down\n760 MouseX 20\n760 MouseY 10\n790 Mouse0 up\n", 840);
 		Vector3 p = gm.mMenuSceneMgr.mMusiumCamera.MovePos.transform.localPosition;
 		Assert.Equal(5f, p.x, 3);
 		Assert.Equal(-5f, p.y, 3);
@@ -75,7 +66,7 @@ public class MuseumTests : StartRun
 	{
 		string k = ToMuseum;
 		for (int i = 0; i < 4; i++) k += (760 + i * 20) + " click mMusiumWnd/ForBtn\n";
-		cGameMgr gm = BootUnlocked(k, 850);
+		cGameMgr gm = Boot(k, 850);
 		Assert.Equal(19, gm.mMenuSceneMgr.mOptionWnd.mMusiumWnd.for_no);
 	}
 
@@ -90,7 +81,7 @@ public class MuseumTests : StartRun
 	public void M19_TheTurbineSpinsUpAndHoldsTheMuseumUntilItEnds()
 	{
 		// JR2000 は購入確認の後ろ: テスト自身の呼び出しで使えるようにする
-		cGameMgr gm = BootUnlocked(ToMenu + "500 RightArrow down\n501 RightArrow up\n510 RightArrow down\n511 RightArrow up\n520 Return down\n521 Return up\n", 540);
+		cGameMgr gm = Boot(ToMenu + "500 RightArrow down\n501 RightArrow up\n510 RightArrow down\n511 RightArrow up\n520 Return down\n521 Return up\n", 540);
 		gm.mSaveData.UseTrain(Define.eOrg.JR2000);
 		TrainSelect ts = gm.mMenuSceneMgr.mTrainSelect;
 		IconRot jr = ts.IconList.Find(x => x.Index == (int)Define.eOrg.JR2000);
@@ -113,7 +104,7 @@ public class MuseumTests : StartRun
 	[Fact]
 	public void M20_TheMuseumsCameraButtonWritesAScreenshot()
 	{
-		cGameMgr gm = BootUnlocked(ToMuseum + "760 click mMusiumWnd/CamBtn\n", 780);
+		cGameMgr gm = Boot(ToMuseum + "760 click mMusiumWnd/CamBtn\n", 780);
 		Assert.Single(Shot());
 		Assert.False(gm.mScreeenCapture.IsCap);
 	}
@@ -123,7 +114,7 @@ public class MuseumTests : StartRun
 	{
 		// Left Shift を押したまま Right Shift
 		string sh = "{0} LeftShift down\n{1} RightShift down\n{2} RightShift up\n{2} LeftShift up\n";
-		cGameMgr gm = BootUnlocked(ToMenu + string.Format(sh, 480, 481, 482), 490);
+		cGameMgr gm = Boot(ToMenu + string.Format(sh, 480, 481, 482), 490);
 		Assert.False(gm.ShowComic);
 		Assert.False(gm.mMsgWnd.ViewTree.activeSelf);
 		Assert.Contains("[UILabel Label] 表示をオフにしました", mLog.ToString());

@@ -8,7 +8,7 @@ using Xunit;
 public class StoryRaceTests : StartRun
 {
 
-	// player/keys/story.txt without the throttle
+	// player/keys/story.txt without the throttle (the scene is skipped with the start key, pad button 6)
 	static string NoThrottle()
 	{
 		return string.Join("\n", Array.FindAll(Keys("story.txt").Split('\n'), l => !l.Contains("Joystick1Button0")));
@@ -32,7 +32,7 @@ public class StoryRaceTests : StartRun
 	[Fact]
 	public void R1_TheRaceStartsOnTheStoryStageWithBothTrainsOnTheirStartRails()
 	{
-		cGameMgr gm = Boot(NoThrottle(), 720);
+		cGameMgr gm = Boot(NoThrottle(), 760);
 		Assert.True(gm.FlgChk(2));
 		Assert.Null(gm.mMenuSceneMgr);
 		Assert.Equal(Define.eStory.eHX200, gm.mStageTblMgr.Story);
@@ -49,7 +49,7 @@ public class StoryRaceTests : StartRun
 	[Fact]
 	public void R10_T5_TheThrottleWinsAtTheGoalTheChapterIsSavedAndTheMenuComesBack()
 	{
-		cGameMgr gm = Boot(Keys("story.txt"), 1650);
+		cGameMgr gm = Boot(Keys("story.txt"), 1690);
 		Assert.Equal(0, gm.WinTrain);
 		Assert.True(gm.mMenuSceneMgr.IsInit);
 		Assert.True(File.Exists(Path.Combine(mGame, "SystemSS.dat")));
@@ -64,7 +64,7 @@ public class StoryRaceTests : StartRun
 	[Fact]
 	public void R10_WithoutTheThrottleTheRivalWinsAndNothingIsSaved()
 	{
-		cGameMgr gm = Boot(NoThrottle(), 2050);
+		cGameMgr gm = Boot(NoThrottle(), 2090);
 		Assert.Equal(1, gm.WinTrain);
 		Assert.True(gm.mMenuSceneMgr.IsInit);
 		Assert.False(File.Exists(Path.Combine(mGame, "SystemSS.dat")));

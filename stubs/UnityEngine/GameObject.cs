@@ -83,7 +83,7 @@ namespace UnityEngine
 				if (!c.mDestroyed && type.IsInstanceOfType(c)) return c;
 			}
 			// 中身のないオブジェクトは、呼び手の欲しいコンポーネントをその場で足す
-			if (mBlank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
+			if (mBlank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type)) return AddComponent(Resources.Derived(this, type));
 			return null;
 		}
 		public Component GetComponent(string type)

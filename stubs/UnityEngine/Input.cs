@@ -6,7 +6,7 @@
 //   Input.Script(text)                       the same as lines "120 Return down", "125 Return up", "200 L_XAxis -1"
 //                                            (a key is a KeyCode name or number; '#' starts a comment)
 // Mouse buttons are the keys Mouse0-Mouse6. An axis reads 0 until the script moves it; mouseScrollDelta.y is the
-// axis "Mouse ScrollWheel".
+// axis "MouseScrollWheel" (one word, as a key script names it).
 // The pointer (NGUI's UICamera in the game): nothing is laid out, so a line "<frame> click <path> [x]" names the
 // object that the pointer clicks, the first active one whose path of names ends with <path> (<path>[n]: the n-th,
 // from 0); PlayerLoop sends it OnHover(true), OnPress(true), OnPress(false), OnClick, OnHover(false). x (0..1,
@@ -102,6 +102,6 @@ namespace UnityEngine
 			float v;
 			return sAxis.TryGetValue(axisName, out v) ? v : 0f;
 		}
-		public static Vector2 mouseScrollDelta { get { return new Vector2(0f, GetAxis("Mouse ScrollWheel")); } }
+		public static Vector2 mouseScrollDelta { get { return new Vector2(0f, GetAxis("MouseScrollWheel")); } }
 	}
 }

@@ -22,12 +22,15 @@
 //   bundle, or <game folder>/Resources/<path>.prefab for Load(path)), one "Type.field<TAB>value..." a line
 //   ('//' starts a comment). When a component of that Type (or a base type declaring the field) is added to
 //   the prefab, a copy of it or one of their blank children, the field gets the value: numbers, enum names,
-//   strings, "x,y,z" vectors; an array or a list takes one cell an element.
+//   strings, "x,y,z" vectors, "r,g,b[,a]" colours; an array or a list takes one cell an element.
 //   For a GameObject or component field the value is the local position "x,y,z" of its blank child (in an
 //   array, one blank child a cell, "-" for none), and a second value may name another such field of the same
 //   component, whose object becomes the child's parent (the prefab's hierarchy); in an array of assets a cell
-//   names a placeholder; a cell "!x,y,z" makes a child that starts inactive (a slot the code takes when free).
+//   names a placeholder; a cell "!x,y,z" makes a child that starts inactive (a slot the code takes when free); a cell
+//   of a Collider array (a type no prefab holds as such) is a 1x1x1 BoxCollider.
 //   A key "name/Type.field" holds only on the object of that name (a field's blank child is named after the field).
+//   A prefab asked for a component type that it lacks gets, instead of that type, the type's subclass that one of
+//   its keys names ("DekiBody.field" makes GetComponent<TrainBodyData>() add a DekiBody).
 // - Blank(name, values) makes a blank object in the scene with those values (the host builds the first scene's
 //   root with it).
 using System;
@@ -122,9 +125,10 @@ namespace UnityEngine
 			if (t == typeof(string)) return s;
 			if (t.IsEnum) return Enum.Parse(t, s);
 			if (t == typeof(bool)) return s == "1" || s.ToLowerInvariant() == "true";
-			if (t == typeof(Vector3) || t == typeof(Vector2))
+			if (t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color))
 			{
 				float[] v = s.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+				if (t == typeof(Color)) return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1f);
 				return t == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
 			}
 			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
@@ -157,7 +161,7 @@ namespace UnityEngine
 				else if (v[i] == "-") l.Add(null);
 				else if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et))
 				{
-					object k = Child(c.gameObject, f.Name + i, et, (Vector3)Parse(typeof(Vector3), v[i].TrimStart('!')));
+					object k = Child(c.gameObject, f.Name + i, et == typeof(Collider) ? typeof(BoxCollider) : et, (Vector3)Parse(typeof(Vector3), v[i].TrimStart('!')));
 					if (v[i][0] == '!') ((k as Component)?.gameObject ?? (GameObject)k).SetActive(false);
 					l.Add(k);
 				}
@@ -167,6 +171,19 @@ namespace UnityEngine
 			Array a = Array.CreateInstance(et, l.Count);
 			l.CopyTo(a, 0);
 			f.SetValue(c, a);
+		}
+
+		// 空のプレハブ (の写し) が型 type を聞かれた時に足す型: 値が "Sub.field" を持つ type の派生型 Sub があればそれ
+		internal static Type Derived(GameObject go, Type type)
+		{
+			if (go.mValues == null || go.mBlankDepth > 0) return type;
+			foreach (string key in go.mValues.Keys)
+			{
+				int dot = key.IndexOf('.');
+				Type t = (dot > 0 && key.IndexOf('/') < 0) ? type.Assembly.GetType(key.Substring(0, dot)) : null;
+				if (t != null && t != type && !t.IsAbstract && type.IsAssignableFrom(t)) return t;
+			}
+			return type;
 		}
 
 		// 空のオブジェクトに足されたコンポーネントの Inspector の参照を埋める
