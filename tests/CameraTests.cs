@@ -105,8 +105,7 @@ public class CameraTests : StartRun
 		Run(1520);
 		Assert.Null(gm.mStaffRoll);
 		Assert.True(gm.mMenuSceneMgr.IsInit);
-		gm.mSaveData.Init();
-		Assert.True(gm.Load());
+		Reload(gm);
 		Assert.True(gm.mSaveData.IsClearStory(Define.eStory.eTQ8500Last));
 		Assert.True(gm.mSaveData.IsUseTrain((int)Define.eOrg.TQ8500));
 		Assert.True(gm.mSaveData.IsUseTrain((int)Define.eOrg.TQ9001));

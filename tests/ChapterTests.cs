@@ -26,8 +26,7 @@ public class ChapterTests : StartRun
 		Assert.True(gm.mMenuSceneMgr.IsInit);
 		// the file holds the flags: read back over reset defaults
 		Assert.True(File.Exists(Path.Combine(mGame, "SystemSS.dat")));
-		gm.mSaveData.Init();
-		Assert.True(gm.Load());
+		Reload(gm);
 		Assert.True(gm.mSaveData.IsClearStory(Define.eStory.eTQ5000));
 		Assert.True(gm.mSaveData.IsOpenStory(Define.eStory.eTQ300));
 		Assert.False(gm.mSaveData.IsOpenStory(Define.eStory.eTQ8500));

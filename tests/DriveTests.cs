@@ -18,9 +18,7 @@ public class DriveTests : StartRun
 			string[] f = l.Split(' ');
 			if (int.TryParse(f[0], out n) && n >= 2000 && (keep == null || keep(l))) keys += (n - 1600) + l.Substring(f[0].Length) + "\n";
 		}
-		Boot("", 5).mSaveData.SetOpenStory(Define.eStory.eE233);
-		Assert.True(cGameMgr.Instance.Save());
-		return Boot(keys, frames);
+		return BootSaved(sd => sd.SetOpenStory(Define.eStory.eE233), keys, frames);
 	}
 
 	static int Lane(TrainBody b, int track)
@@ -121,10 +119,7 @@ public class DriveTests : StartRun
 	public void R3_AOneTrackTrainSlidesOnItsBogieThroughTheCurveWithTheBonusAndStraightens()
 	{
 		// MIZ1000's unlock is story progress (every story cleared), so the test may set it, as slide.txt says
-		Boot("", 5).mSaveData.SetOpenStory(Define.eStory.eE233);
-		cGameMgr.Instance.mSaveData.UseTrain(Define.eOrg.MIZ1000);
-		Assert.True(cGameMgr.Instance.Save());
-		cGameMgr gm = Boot(Keys("slide.txt"), 1670);
+		cGameMgr gm = BootSaved(sd => { sd.SetOpenStory(Define.eStory.eE233); sd.UseTrain(Define.eOrg.MIZ1000); }, Keys("slide.txt"), 1670);
 		TrainOrg org = gm.GetTrainOrg(0);
 		TrainBody b = org.BodyList[0];
 		Assert.Equal(Define.eOrg.MIZ1000, org.mBtlTrain.OrgInfo.Org);
@@ -169,10 +164,7 @@ public class DriveTests : StartRun
 	public void R4_JR2000TiltsOneStepAPushUpToItsCountAndTheSecondCarFollows()
 	{
 		// JR2000 is purchase-checked: the test makes it usable by its own call (and opens story 2), as tilt.txt says
-		Boot("", 5).mSaveData.SetOpenStory(Define.eStory.eE233);
-		cGameMgr.Instance.mSaveData.UseTrain(Define.eOrg.JR2000);
-		Assert.True(cGameMgr.Instance.Save());
-		cGameMgr gm = Boot(Keys("tilt.txt"), 1875);
+		cGameMgr gm = BootSaved(sd => { sd.SetOpenStory(Define.eStory.eE233); sd.UseTrain(Define.eOrg.JR2000); }, Keys("tilt.txt"), 1875);
 		TrainOrg org = gm.GetTrainOrg(0);
 		Assert.True(gm.IsFreeRunMode());
 		Assert.Equal(Define.eOrg.JR2000, org.mBtlTrain.OrgInfo.Org);

@@ -60,8 +60,7 @@ public class EventTests : StartRun
 		Run(420);
 		Assert.Equal(0, gm.WinTrain);
 		Assert.True(gm.mMenuSceneMgr.IsInit);
-		gm.mSaveData.Init();
-		Assert.True(gm.Load());
+		Reload(gm);
 		Assert.True(gm.mSaveData.IsClearStory(Define.eStory.eTQ300));
 		Assert.True(gm.mSaveData.IsOpenStory(Define.eStory.eTQ8500));
 		Assert.True(gm.mSaveData.IsUseTrain((int)Define.eOrg.TQ300));

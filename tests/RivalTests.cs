@@ -81,8 +81,7 @@ public class RivalTests : StartRun
 		Run(2150 - 1960);
 		Assert.Equal(0, gm.WinTrain);
 		Assert.True(gm.mMenuSceneMgr.IsInit);
-		gm.mSaveData.Init();
-		Assert.True(gm.Load());
+		Reload(gm);
 		Assert.True(gm.mSaveData.IsClearStory(Define.eStory.eTQ5050));
 		Assert.True(gm.mSaveData.IsOpenStory(Define.eStory.eTQ5000));
 		Assert.True(gm.mSaveData.IsUseTrain((int)Define.eOrg.H4050) && gm.mSaveData.IsUseTrain((int)Define.eOrg.TQ5050));

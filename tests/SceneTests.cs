@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -49,45 +47,13 @@ public class SceneTests : StartRun
 		Assert.DoesNotContain(gm.SoundMgr.BGM_Player, p => p.BGMNo == 100000 && p.IsPlay());
 	}
 
-	// スクリプト 4001, 4002 ... を読んだ ComicMgr (ゲーム管理は起動しない)
+	// スクリプト 4001, 4002 ... を読んだ ComicMgr (ゲーム管理は起動しない、ScriptTests と同じ)、各行を始めたところ
 	static ComicMgr Load(params string[] scripts)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "scene_" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(dir, "comic"));
 		PlayerLoop.Reset();
-		GameObject go = new GameObject("mgr");
-		go.SetActive(false);
-		cGameMgr gm = go.AddComponent<cGameMgr>();
-		foreach (FieldInfo f in typeof(SingletonMonoBehaviour<cGameMgr>).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-		{
-			if (f.FieldType == typeof(cGameMgr)) f.SetValue(null, gm);
-		}
-		gm.mKeyData[0] = new KeyData();
-		gm.ChangeSpeed(1f, 0f, 0f);
-		gm.DataPath = dir + "/";
-		gm.Loader = go.AddComponent<cAssetLoader>();
-		gm.FVTMgr = go.AddComponent<FVT_Mgr>();
-		ComicMgr mgr = go.AddComponent<ComicMgr>();
-		mgr.ComicKomaTree = new GameObject("tree");
-		mgr.mScriptEngine = go.AddComponent<ScriptEngine>();
-		Run(mgr.Create());
-		for (int i = 0; i < scripts.Length; i++)
-		{
-			File.WriteAllText(Path.Combine(dir, "comic", (4001 + i) + ".txt"), scripts[i].Replace(' ', '\t'));
-			mgr.AddLoadComicData(new event_data { event_no = 4001 + i });
-		}
-		Run(mgr._LoadComicData());
-		Directory.Delete(dir, true);
+		ComicMgr mgr = ScriptTests.Load(scripts);
 		foreach (ScriptLine l in mgr.ComicList) l.StartScript();
 		return mgr;
-	}
-
-	static void Run(IEnumerator e)
-	{
-		while (e.MoveNext())
-		{
-			if (e.Current is IEnumerator) Run((IEnumerator)e.Current);
-		}
 	}
 
 	// n フレーム: キーを進めてスクリプトを回す。その間のログを返す

@@ -9,7 +9,7 @@ using Xunit;
 // The game manager sits on an inactive object, so its boot (Awake) does not run.
 public class ScriptTests
 {
-	static ComicMgr Load(params string[] scripts)
+	internal static ComicMgr Load(params string[] scripts)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "h8_" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(dir, "comic"));

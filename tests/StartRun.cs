@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 // The real start (player/) as the tests run it: the shipped data copied to a game folder, the first scene's root,
 // a key script and the player loop, as `Player.exe --keys` runs them. The log goes to mLog.
@@ -42,6 +43,21 @@ public abstract class StartRun : IDisposable
 		Input.Script(keys);
 		SceneRoot.Create().SetActive(true);
 		return Run(frames);
+	}
+
+	// 新しいゲームフォルダで set が保存データを変えて保存し (話の進み具合や、テスト自身が使えるようにする列車)、もう一度起動して frames だけ回す
+	protected cGameMgr BootSaved(Action<SaveData> set, string keys, int frames)
+	{
+		set(Boot("", 5).mSaveData);
+		Assert.True(cGameMgr.Instance.Save());
+		return Boot(keys, frames);
+	}
+
+	// SystemSS.dat を初期値に戻した保存データへゲーム自身の Load で読み直す
+	protected static void Reload(cGameMgr gm)
+	{
+		gm.mSaveData.Init();
+		Assert.True(gm.Load());
 	}
 
 	protected cGameMgr Run(int frames)

@@ -42,10 +42,8 @@ public class TrainSelectTests : StartRun
 	[Fact]
 	public void M5_AClearedStoryPicksATrainForEachPlayerItListsAndRacesWithThem()
 	{
-		Boot("", 5).mSaveData.SetClearStory(Define.eStory.eHX200);
-		Assert.True(cGameMgr.Instance.Save());
 		// story mode, the cleared first book: 1P's cursor on H7011, left to H2000; 2P's on X200, not usable but the story's
-		cGameMgr gm = Boot(ToMenu + StoryTrains, 700);
+		cGameMgr gm = BootSaved(sd => sd.SetClearStory(Define.eStory.eHX200), ToMenu + StoryTrains, 700);
 		TrainSelect ts = gm.mMenuSceneMgr.mTrainSelect;
 		Assert.Equal(new[] { (int)Define.eOrg.H2000, (int)Define.eOrg.X200 }, new[] { ts.Cur[0], ts.Cur[1] });
 		Assert.False(gm.mSaveData.IsUseTrain((int)Define.eOrg.X200));
