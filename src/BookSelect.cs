@@ -72,8 +72,8 @@ public class BookSelect : UIInputTree
 		for (int i=0;i<CreateModeCnt;i++){
 			SingletonMonoBehaviour<cGameMgr>.Instance.mLoadingBar.SetSub((float)i/(float)CreateModeCnt, 0.1f);
 			StoryTbl st_data = SingletonMonoBehaviour<cGameMgr>.Instance.SearchStoryTbl((Define.eStory)i);
-			// A missing story skips the book without adding it, which leaves BookIconList shorter
-			// than CreateModeCnt and out of step with ModeSelCur.
+			// A missing story skips the book without adding it; the count and spacing are reset
+			// to the books actually built once the loop ends.
 			if(st_data == null){
 				Debug.LogError("NoStory");
 				continue;
@@ -111,6 +111,12 @@ public class BookSelect : UIInputTree
 				yield return null;
 				time = Time.realtimeSinceStartup;
 			}
+		}
+		
+		CreateModeCnt = BookIconList.Count;
+		angle = 360f / CreateModeCnt;
+		for (int j = 0; j < CreateModeCnt; j++){
+			BookIconList[j].transform.localRotation = Quaternion.Euler(0, angle * j, 0);
 		}
 		
 		GameObject.DestroyImmediate(one_icon.gameObject);
