@@ -31,7 +31,7 @@ public class ChangeMeshTex : ClassBase
 
 		if( null != tex && TexName.Length > no )
 		{
-			if( MatName != null && MatName.Length>0 )
+			if( null != Target && MatName != null && MatName.Length>0 )
 			{
 				// When MatName matches a material's name exactly, it overrides MatIndex, and the
 				// new index is kept for later calls.
