@@ -171,8 +171,6 @@ public class DustCamera : MonoBehaviour
         RTT_BloomThreshold = RenderTexture.GetTemporary(ScreenX, ScreenY, 0, source.format);
         Graphics.Blit(source, RTT_BloomThreshold, Material_Dirtiness, (int)Pass.Threshold);
 
-        RenderTexture.ReleaseTemporary(RTT_BloomThreshold);
-
         // Sets the offset to one texel of the full-size source.
         Material_Dirtiness.SetVector(Shader_Offset, new Vector4(1.0f / ScreenX, 1.0f / ScreenY, 0.0f, 0.0f));
 
@@ -186,6 +184,8 @@ public class DustCamera : MonoBehaviour
 
             RTT_Bloom_1 = RenderTexture.GetTemporary(RTT_Width, RTT_Height, 0, source.format);
             Graphics.Blit(RTT_BloomThreshold, RTT_Bloom_1, Material_Dirtiness, (int)Pass.Kawase);
+
+            RenderTexture.ReleaseTemporary(RTT_BloomThreshold);
 
             RTT_BloomThreshold = RTT_Bloom_1;
 
@@ -215,7 +215,7 @@ public class DustCamera : MonoBehaviour
                 RTT_Bloom_1 = RTT_Bloom_2;
 
             }
-            RenderTexture.ReleaseTemporary(RTT_Bloom_1);
+            RTT_BloomThreshold = RTT_Bloom_1;
 
 
             Material_Dirtiness.SetTexture(Shader_Bloom, RTT_Bloom_1);
@@ -227,5 +227,6 @@ public class DustCamera : MonoBehaviour
         // Composites the source with the dust texture and the bloom back into the main camera's
         // colour texture.
         Graphics.Blit(source, mMainCam.m_colorTex, Material_Dirtiness, (int)Pass.Compose);
+        RenderTexture.ReleaseTemporary(RTT_BloomThreshold);
     }
 }
