@@ -286,10 +286,10 @@ public class FVT : MonoBehaviour
         this.FaceTex.uvRect = this.uv_rect;
 
         this.FaceTex.MakePixelPerfect();
-        // The pixel size uses the scale minus the offset. With a scale of 0.5 and an offset of 0.5
-        // on a 256-wide face this gives 0.
-        this.FaceTex.width = (int)(this.FaceSize.x * (this.uv_rect.width - this.uv_rect.x));
-        this.FaceTex.height = (int)(this.FaceSize.y * (this.uv_rect.height - this.uv_rect.y));
+        // The pixel size uses the scale plus the offset. With a scale of 0.5 and an offset of 0.5
+        // on a 256-wide face this gives 256.
+        this.FaceTex.width = (int)(this.FaceSize.x * (this.uv_rect.width + this.uv_rect.x));
+        this.FaceTex.height = (int)(this.FaceSize.y * (this.uv_rect.height + this.uv_rect.y));
     }
 
     private void UpdateAlpha()
