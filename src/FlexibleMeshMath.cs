@@ -28,7 +28,7 @@ public class FlexibleMeshMath : MonoBehaviour {
 		SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalPosX(R_Rot_Center, -W/2);
 
 		// A negative RotY bends about the left pivot and a positive one about the right; with
-		// zero, neither pivot is changed.
+		// zero, both pivots are straightened.
 		if ( RotY < 0 ) {
 			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(L_Rot, RotY);
 			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(R_Rot, 0);		
@@ -41,6 +41,12 @@ public class FlexibleMeshMath : MonoBehaviour {
 
 			// 角度
 			SingletonMonoBehaviour<cGameMgr>.Instance.InitTransform(R_Rot_Center, LastT);
+		} else {
+			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(L_Rot, 0);
+			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(R_Rot, 0);
+
+			// 角度
+			SingletonMonoBehaviour<cGameMgr>.Instance.InitTransform(L_Rot_Center, LastT);
 		}
 	}
 
@@ -61,11 +67,11 @@ public class FlexibleMeshMath : MonoBehaviour {
 				ret[2] = GetPos(Prev.R_Rot, is_local);
 			}
 		}
-		// When RotY is zero, slots 1 and 3 keep their last values.
+		// When RotY is zero, slots 1 and 3 use the unbent left-pivot points.
 		if ( RotY < 0 ) {
 			ret[1] = GetPos(R_Rot, is_local);
 			ret[3] = GetPos(R_Rot_L, is_local);
-		} else if ( RotY > 0 ) {
+		} else {
 			ret[1] = GetPos(L_Rot_R, is_local);
 			ret[3] = GetPos(L_Rot, is_local);
 		}
