@@ -205,10 +205,10 @@ public class H4050Body : TrainBodyData
 
 	void SetTex(int body_color)
 	{
-		if (BodyNo != null)
+		if (BodyNo != null && BodyNoMat != null)
 		{
 			// This reapplies the cached number plate materials. Positions that never cached them
-			// pass null.
+			// are skipped.
 			BodyNo.materials = BodyNoMat;
 		}
 	}
@@ -220,7 +220,7 @@ public class H4050Body : TrainBodyData
 		if (mBody.m_OrgNo != 0)
 		{
 			//テールライト
-			SetShowTailLight(!flg);
+			SetShowTailLight(!flg && (mBody.m_OrgNo == 2 || mBody.m_OrgNo == 4));
 		}
 	}
 
