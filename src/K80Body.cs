@@ -177,6 +177,6 @@ public class K80Body : TrainBodyData
     /// </summary>
     public override void KaisoToDuel()
     {
-        SetKaiso();
+        SetDuel();
     }
 }
