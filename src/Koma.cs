@@ -81,6 +81,7 @@ public class Koma : MonoBehaviour{
 			// change this panel.
 			Graphics.Blit((RenderTexture)Tex.mainTexture, prev_tex);
 			if(IsTexCopy){
+				Destroy(Tex.mainTexture);
 				Tex.mainTexture = null;
 			}
 			Tex.mainTexture	= prev_tex;
@@ -94,6 +95,9 @@ public class Koma : MonoBehaviour{
     /// </summary>
     public void ReleaseImg() {
 		if(Tex.mainTexture != null){
+			if(IsTexCopy){
+				Destroy(Tex.mainTexture);
+			}
 			Tex.mainTexture	= null;
 			IsTexCopy		= false;
 		}
