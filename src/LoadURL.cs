@@ -21,7 +21,7 @@ public class LoadURL : MonoBehaviour {
 		LoadingFlg = true;
 		{
 			WWW www = new WWW("http://www.download-host.example/d5/" + data_path);
-			while(!www.isDone){
+			while(!www.isDone || www.error != null){
 				// On error the loading flag is cleared, and neither the completion callback nor
 				// the manager shutdown runs.
 				if(www.error != null){
