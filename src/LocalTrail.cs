@@ -260,11 +260,11 @@ public class LocalTrail : MonoBehaviour
 		Triangle[(tri_index+5)] = add_index;
 
 
-		// Links the new slot behind the current head only when it is not marked ended; reusing the
-		// head's own slot clears its links instead.
+		// Links the new slot behind the current head only when that head is live and not marked ended;
+		// reusing the head's own slot clears its links instead.
 		if(CreateIndex != add_i)
 		{
-			if (mTrailData[add_i].IsEnd == false)
+			if (mTrailData[CreateIndex].IsEnd == false && mTrailData[CreateIndex].ViewTime > 0f)
 			{
 				mTrailData[CreateIndex].Next = mTrailData[add_i];
 				mTrailData[add_i].Prev = mTrailData[CreateIndex];
