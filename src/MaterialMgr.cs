@@ -495,7 +495,7 @@ public class MaterialMgr : SingletonMonoBehaviour<MaterialMgr> {
 		}
 		mat.SetColor(Define.Shader_EmissionColor, emission_color);
 
-
+		OrgMatList.Add(mat);
 		return mat;
 	}
 	
@@ -512,6 +512,7 @@ public class MaterialMgr : SingletonMonoBehaviour<MaterialMgr> {
 
 		mat.SetColor(Define.Shader_TintColor, main_color);
 
+		OrgMatList.Add(mat);
 		return mat;
 	}
 
@@ -527,6 +528,7 @@ public class MaterialMgr : SingletonMonoBehaviour<MaterialMgr> {
 
 		mat.SetColor(Define.Shader_Color, main_color);
 
+		OrgMatList.Add(mat);
 		return mat;
 	}
 
@@ -540,6 +542,7 @@ public class MaterialMgr : SingletonMonoBehaviour<MaterialMgr> {
 		Material mat = cGameMgr.Instance.MgrInstantiate<Material>(BaseMaterial[6]);
 		mat.name = mat_name;
 
+		OrgMatList.Add(mat);
 		return mat;
 	}
 
@@ -584,6 +587,7 @@ public class MaterialMgr : SingletonMonoBehaviour<MaterialMgr> {
 		mat.SetFloat(Define.Shader_Toon_Ref_Roughtness, spe_color.g);
 		mat.SetFloat(Define.Shader_Toon_Ref_Metalic, spe_color.b);
 
+		OrgMatList.Add(mat);
 		return mat;
 	}
 
@@ -873,8 +877,8 @@ public class MaterialMgr : SingletonMonoBehaviour<MaterialMgr> {
 	{
 		for (int i = 0; i < OrgMatList.Count; i++) {
 			if (OrgMatList[i] != null) {
-				// Destroys every material registered by Create_Lux_StandardSpecular and
-				// Create_Standard, including any still assigned to renderers.
+				// Destroys every material registered by the Create_ methods, including any still
+				// assigned to renderers.
 				DestroyImmediate(OrgMatList[i]);
 				OrgMatList[i] = null;
 			}
