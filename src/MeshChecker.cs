@@ -49,8 +49,6 @@ public class MeshChecker : MonoBehaviour
 		if( mFlexMeshData == null )
 		    return;
 
-        // mMesh stays null when _Chk created the data without a mesh copy, and then null is
-        // assigned here.
         mFil.mesh = mFlexMeshData.mMesh;
 		mRen.materials = mFlexMesh.MatList.ToArray();
 		IsDrawLine = false;
@@ -62,9 +60,8 @@ public class MeshChecker : MonoBehaviour
 		    return;
 		if( mFlexMeshData == null )
 		    mFlexMeshData = new FlexMeshData();
-		// false means the mesh is not copied, so UpdateVertex in _SetZPos will do nothing until
-		// Create runs with true.
-		mFlexMeshData.Create(mFlexMesh,  false);
+		// true copies the mesh, so _Render and UpdateVertex in _SetZPos have a mesh to work on.
+		mFlexMeshData.Create(mFlexMesh,  true);
 		IsDrawLine = true;
 	}
 	private void _SubZ()
