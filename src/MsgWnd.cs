@@ -208,6 +208,9 @@ public class MsgWnd : ClassBase {
             if (EndCmd == 8)
             {
                 EndFlg = false;
+                ShowWait = End_F_Param;
+                CopyStr();
+                return false;
             }
             //ボタン入力スキップ
             else if (EndCmd == 6)
