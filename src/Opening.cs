@@ -362,9 +362,17 @@ public class Opening : ClassBase
         {
             if ( IsOPTrain(mOPTrainData[a].Train))
             {
-                if ( mOPTrainData[a].Illust == null || mOPTrainData[a].Illust.Count < 1 || mOPTrainData[a].Illust[0] == null)
+                if ( mOPTrainData[a].Illust == null)
+                {
+                    mOPTrainData[a].Illust = new List<Sprite>();
+                }
+                if ( mOPTrainData[a].Illust.Count < 1)
                 {
                     mOPTrainData[a].Illust.Add(SingletonMonoBehaviour<MaterialMgr>.Instance.LoadSprite(mOPTrainData[a].Illust_Name, FilterMode.Bilinear));
+                }
+                else if ( mOPTrainData[a].Illust[0] == null)
+                {
+                    mOPTrainData[a].Illust[0] = SingletonMonoBehaviour<MaterialMgr>.Instance.LoadSprite(mOPTrainData[a].Illust_Name, FilterMode.Bilinear);
                 }
                 if ( mOPTrainData[a].Illust2_Name.Length > 2 && mOPTrainData[a].Illust.Count < 2)
                 {
