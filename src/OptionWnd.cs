@@ -1316,7 +1316,7 @@ public class OptionWnd: UIInputTree
 		{
 			index = 4;
 		}
-		ChangeTab(index);
+		TabBtn.TabBtnList[index].HoverChkPressEvent();
 		return true;
 	}
 	public override bool OnRight()
@@ -1330,7 +1330,7 @@ public class OptionWnd: UIInputTree
 		{
 			index = 0;
 		}
-		ChangeTab(index);
+		TabBtn.TabBtnList[index].HoverChkPressEvent();
 		return true;
 	}
 }
