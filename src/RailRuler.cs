@@ -102,7 +102,7 @@ public class RailRuler : MonoBehaviour
             SingletonMonoBehaviour<cGameMgr>.Instance.InitTransform(Ruler[i], SubT[i]);
             // Turns the marker back by half of its bone's local bend, so it points between the two
             // segments.
-            SubT[i].localRotation = Quaternion.Euler(Ruler[i].localRotation.eulerAngles / -2.0f);
+            SubT[i].localRotation = Quaternion.Inverse(Quaternion.Slerp(Quaternion.identity, Ruler[i].localRotation, 0.5f));
 
             // Half a bone forward from the bone's origin; for example, 12.5 gives 6.25.
             one_offset.z = BoneLength / 2.0f;
