@@ -22,7 +22,7 @@ public class ReleaseMgr : MonoBehaviour
         {
             // This only detects that some build exe with this name prefix exists, before any
             // renaming happens.
-            if (files[i].Name.Contains("電車て") && files[i].Name.Contains(".exe"))
+            if (files[i].Name.Contains("電車") && files[i].Name.Contains(".exe"))
             {
                 output_exe_flag = true;
             }
