@@ -140,6 +140,7 @@ public class SceneCamera : MonoBehaviour
             //マスクなし
             NoMaskTx.gameObject.SetActive(true);
             NoMaskTx.texture = RenderTx;
+            UseMaskTx.texture = null;
             MaskImg.gameObject.SetActive(false);
         }
     }
