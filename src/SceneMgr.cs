@@ -455,7 +455,7 @@ public class SceneMgr : ClassBase
     {
         if( TQ5000FlagmentPrefab != null)
         {
-            DestroyImmediate(TQ5000FlagmentPrefab);
+            DestroyImmediate(TQ5000FlagmentPrefab.gameObject);
             TQ5000FlagmentPrefab = null;
         }
     }
