@@ -66,7 +66,7 @@ public class ScreeenCapture : MonoBehaviour
         int a = 0;
         for(a = 0; a < CapList.Count; a++)
         {
-            if(CapList[a] == null || CapList[a].ChkCam.enabled == false)
+            if(CapList[a] == null || CapList[a].ChkCam.isActiveAndEnabled == false)
             {
                 continue;
             }
