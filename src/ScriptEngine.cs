@@ -602,8 +602,17 @@ public class ScriptEngine : ClassBase
 	/// </summary>
 	private void Inq(ScriptLine sc_line)
 	{
-		InqWait						= false;
-		CompWaitLine				= null;
+		if (sc_line.sc != null &&
+			sc_line.PutScliptNo >= 0 &&
+			sc_line.PutScliptNo < sc_line.sc.ScriptCmdList.Length &&
+			sc_line.sc.ScriptCmdList[sc_line.PutScliptNo].cmd == (short)eCmd.eMSG_BTL)
+		{
+			InqWait					= false;
+		}
+		if (CompWaitLine == sc_line)
+		{
+			CompWaitLine			= null;
+		}
 		sc_line.WaitTime			= 0f;
 		sc_line.WaitSkipFlg			= false;
 		sc_line.PlaySEFlg			= false;
@@ -3694,7 +3703,7 @@ public class ScriptEngine : ClassBase
 
 			if (IsStopFVT(sc_line.Play_FVT))
 			{
-				if (sc_line.WaitTime < 0f)
+				if (sc_line.WaitTime <= 0f)
 				{
 					SingletonMonoBehaviour<cGameMgr>.Instance.AddStageBGMRecChk(2f);
 					sc_line.WaitTime = 0.5f;
@@ -4295,7 +4304,7 @@ public class ScriptEngine : ClassBase
 	/// <returns></returns>
 	bool NextChkPoint(ScriptCmdData sc, ScriptLine sc_line)
 	{
-		for (int cnt = sc_line.PutScliptNo; cnt < sc_line.sc.ScriptCmdList.Length; cnt++)
+		for (int cnt = sc_line.PutScliptNo + 1; cnt < sc_line.sc.ScriptCmdList.Length; cnt++)
 		{
 			if ((sc_line.sc.ScriptCmdList[cnt].cmd == (int)eCmd.eEND_CHK_ENEMY &&
 				sc_line.sc.ScriptCmdList[cnt].cmd_param[0] == (int)sc.cmd_param[0]) ||
@@ -4545,8 +4554,7 @@ public class ScriptEngine : ClassBase
 
 	/// <summary>
 	/// Load callback for CET_LOAD. The new train is indexed and put to sleep, and then the waiting
-	/// line is released. CompWaitLine is not cleared here, so the next CET_LOAD reuses the stored
-	/// line instead of taking a new one.
+	/// line is released; Inq clears CompWaitLine for it, so the next CET_LOAD can take a line.
 	/// </summary>
 	private void LoadTrainComp(int train_index)
 	{
