@@ -32,10 +32,9 @@ public class TQ5000Flagment : MonoBehaviour
                 if (ParticleList[i] != null)
                 {
                     ParticleList[i].Play();
+                    // Emission goes through the module cached in Awake.
+                    em[i].enabled = true;
                 }
-                // Emission is still enabled for null slots, through the default module cached in
-                // Awake.
-                em[i].enabled = true;
             }
         }
     }
@@ -46,7 +45,10 @@ public class TQ5000Flagment : MonoBehaviour
         {
             for (int i = 0; i < ParticleList.Length; ++i)
             {
-                em[i].enabled = false;
+                if (ParticleList[i] != null)
+                {
+                    em[i].enabled = false;
+                }
             }
         }
     }
