@@ -24,6 +24,7 @@ public class TarbineMdl : MonoBehaviour
 
     bool tarbine_anime;
     int start_tabine_index;
+    Coroutine tarbine_co;
     public bool IsEnd;
 
     void _StartTarbine()
@@ -106,7 +107,8 @@ public class TarbineMdl : MonoBehaviour
     public void TarbineStart()
     {
         gameObject.SetActive(true);
-        StartCoroutine(_TarbineAnime());
+        if (tarbine_co != null) StopCoroutine(tarbine_co);
+        tarbine_co = StartCoroutine(_TarbineAnime());
     }
 
     /// <summary>
