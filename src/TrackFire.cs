@@ -68,6 +68,11 @@ public class TrackFire : MonoBehaviour {
 		mlcarv.constantMin = fire_life_min*per*xy_per;
 		mlcarv.constantMax = fire_life_max*per*xy_per;
 
+		ParticleSystem.MainModule main = FireParticle.main;
+		main.startSize = mmcarv;
+		main.startSpeed = mscarv;
+		main.startLifetime = mlcarv;
+
 		WheelFire.UpDate(t);
 		// A new random scale target is picked only once the previous tween has finished, so the
 		// flicker never restarts mid-way.
