@@ -1947,9 +1947,9 @@ public class TrainBody : MonoBehaviour
 				SetBtlFlg(eTrailBtlFlg.eTBF_FIT_L_FIRE, is_flg: false);
 			}
 		}
-		// This condition is true for every number, so m_OutFrame always rises toward its 0.5 cap
-		// and the decay branch never runs.
-		if (m_RailOutParam <= 0.3f || m_RailOutParam >= 0f - 0.3f)
+		// While the push is within ±0.3, m_OutFrame rises toward its 0.5 cap; a stronger push
+		// makes it decay.
+		if (m_RailOutParam <= 0.3f && m_RailOutParam >= 0f - 0.3f)
 		{
 			m_OutFrame += update_speed;
 			if (m_OutFrame > 0.5f)
