@@ -1226,7 +1226,6 @@ public class TrainOrg : ClassBase
 		//============================================================================
 		//
 		//============================================================================
-		mBtlTrain.m_OldBreake_Frame = mBtlTrain.m_Breake_Frame;
 		
 		UpdateInit(update_speed);
 
@@ -1642,9 +1641,10 @@ public class TrainOrg : ClassBase
 			mBtlTrain.SetFlg(1048576ul, false);
 		}
 		
-		// Braking that did not advance since the snapshot resets the brake time, so the next brake
-		// starts again in the First_Breake phase.
-		if( mBtlTrain.m_Breake_Frame == mBtlTrain.m_OldBreake_Frame )
+		// Braking that did not advance since the last frame's snapshot resets the brake time, so the
+		// next brake starts again in the First_Breake phase. Only the first slice of a frame checks,
+		// as the brake key adds its time once a frame.
+		if( SingletonMonoBehaviour<cGameMgr>.Instance.RateCnt == 0 && mBtlTrain.m_Breake_Frame == mBtlTrain.m_OldBreake_Frame )
 		{
 		    mBtlTrain.m_Breake_Frame = 0f;
 		}
@@ -1705,18 +1705,19 @@ public class TrainOrg : ClassBase
 		//現スピード計算
 		//============================================================
 		lv_per=mBtlTrain.GetTrainLv();
+		float lv_mul = 1f;
 		if( lv_per > 0f )
 		{
 			//坂道
 			lv = lv_per* mBtlTrain.OrgInfo.GetUpHill();
 			if( BodyList[0].IsOneWheelDrift() )//片輪走行
 			{
-				lv_per *= 0.9f;
+				lv_mul *= 0.9f;
 			}
 			
 			if(BodyList[0].mTrainBodyData.RainRate > 0f )
 			{
-				lv_per *= mBtlTrain.OrgInfo.pNotch_Info.RainHill;
+				lv_mul *= mBtlTrain.OrgInfo.pNotch_Info.RainHill;
 			}
 		}
 		else
@@ -1724,18 +1725,18 @@ public class TrainOrg : ClassBase
 			lv = lv_per*mBtlTrain.OrgInfo.GetDownHill();
 			if( BodyList[0].IsOneWheelDrift() )//片輪走行
 			{
-				lv_per *= 1.03f;
+				lv_mul *= 1.03f;
 			}
 			
 			if(BodyList[0].mTrainBodyData.RainRate > 0f )
 			{
-				lv_per *= mBtlTrain.OrgInfo.pNotch_Info.RainDown;
+				lv_mul *= mBtlTrain.OrgInfo.pNotch_Info.RainDown;
 			}
 		}
 		
 		// Each unit of lv removes 1% of speed, then NotchPer scales the result. For example, lv 10
 		// with NotchPer 1 gives 0.9. A negative lv, as on a downhill, gives a value above 1.
-		lv_per = (1f - lv*0.01f) * mBtlTrain.NotchPer;
+		lv_per = (1f - lv*0.01f) * mBtlTrain.NotchPer * lv_mul;
 		
 		// The speed ratio is a product of every active multiplier. Any single factor at 0, such as
 		// a crash slowdown, stops the whole train, not just one part of it.
