@@ -46,13 +46,25 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 	{
 		if (Loader.FileChk(GetAppPath() + "/MusicList.dat"))
 		{
-			FileStream fs = File.OpenRead(GetAppPath() + "/MusicList.dat");
-			BinaryReader br = new BinaryReader(fs);
-			UInt32 ver = br.ReadUInt32();
-			SaveMusicList.Clear();
-			SaveMusicList.AddRange(Load(br));
-			br.Close();
-			fs.Close();
+			FileStream fs = null;
+			try
+			{
+				fs = File.OpenRead(GetAppPath() + "/MusicList.dat");
+				BinaryReader br = new BinaryReader(fs);
+				UInt32 ver = br.ReadUInt32();
+				SaveMusicList.Clear();
+				SaveMusicList.AddRange(Load(br));
+				br.Close();
+				fs.Close();
+			}
+			catch
+			{
+				if (fs != null)
+				{
+					fs.Close();
+				}
+				SaveMusicList.Clear();
+			}
 		}
 		else
 		{
