@@ -423,7 +423,7 @@ public partial class cGameMgr : SingletonMonoBehaviour< cGameMgr >
 
 	IEnumerator LoadFadeImg()
 	{
-		if ( mStageTblMgr.FadeImageList != null ) {
+		if ( mStageTblMgr.FadeImageList != null && mStageTblMgr.FadeImageList.Any() ) {
 			yield return ChangeFadeSprite( mStageTblMgr.FadeImageList[ 0 ].ab, mStageTblMgr.FadeImageList[ 0 ].res_name );
 		}
 	}
