@@ -585,8 +585,8 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 			mat.SetTextureOffset( "_DissolveMap1", Vector2.zero );
 			mat.SetVector( "_DissolveMap1_Scroll", Vector3.zero );
 			mat.SetTexture( "_DissolveEdgeTexture", EdgeTexture );
-			// Both branches set the mask invert to -1, so turning dissolve off only leaves this
-			// value and keeps the other dissolve settings on the material.
+			// Both branches set the mask invert to -1; turning dissolve off also clears
+			// _UseDissolve so the effect is no longer applied.
 			mat.SetFloat( Define.Shader_DissolveMaskInvert, -1 );
 			mat.SetFloat( "_DissolveEdgeColorIntensity", 1f );
 			mat.SetVector( "_DissolveEdgeColor", Vector3.one );
@@ -595,6 +595,7 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 			UpdateBounds(_box);
 			SetMatBounds( mat );
 		}else{
+			mat.SetFloat( "_UseDissolve", 0f );
 			mat.SetFloat( Define.Shader_DissolveMaskInvert, -1 );
 		}
 	}
