@@ -44,12 +44,14 @@ public class DriveTests : StartRun
 		Run(45);
 		Assert.InRange(bt.m_TrainOrg_Add, add - 0.01f, add - 0.0001f);
 		add = bt.m_TrainOrg_Add;
-		// the brake held (flag 2 only)
+		// the brake held (flag 2 only), its time adding up frame by frame toward Second_Breake; reset once let go
 		Run(15);
 		Assert.Equal(2ul, bt.m_Flg & 6);
+		Assert.True(bt.m_Breake_Frame > 0f);
 		Assert.True(bt.m_TrainOrg_Add < add - 0.05f);
 		Run(15);
 		Assert.Equal(0ul, bt.m_Flg & 6);
+		Assert.Equal(0f, bt.m_Breake_Frame);
 		add = bt.m_TrainOrg_Add;
 		// the emergency brake held (flags 2 and 4), more a frame than the brake
 		Run(22);

@@ -48,6 +48,22 @@ public class OptionTests : StartRun
 	}
 
 	[Fact]
+	public void TheArrowKeysOpenATabAsItsButtonDoesSoLeftFromTheFirstShowsTheRanking()
+	{
+		OptionWnd wnd = Boot(ToOption + "560 LeftArrow down\n561 LeftArrow up\n", 580).mMenuSceneMgr.mOptionWnd;
+		Assert.True(wnd.TabTree[4].activeSelf);
+		Assert.True(wnd.mTimeRanking.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void M11_ATruncatedMusicListDatIsResetTo14TracksAndWrittenBack()
+	{
+		cGameMgr gm = Boot("", 20, d => File.WriteAllBytes(d + "../MusicList.dat", new byte[2]));
+		Assert.Equal(14, gm.SaveMusicList.Count);
+		Assert.True(new FileInfo(mGame + "/MusicList.dat").Length > 2);
+	}
+
+	[Fact]
 	public void M11_AStorySlotsChosenTrackIsSavedToMusicListDat()
 	{
 		cGameMgr gm = Boot(ToOption + "560 click mOptionWnd/MusicBtn\n575 click MusicSelEntity(Clone)/mBtn[1]\n590 click MusicInfoEntity(Clone)/SelectBtn[4]\n" +

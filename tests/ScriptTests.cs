@@ -84,6 +84,17 @@ public class ScriptTests
 	}
 
 	[Fact]
+	public void AFailedTrackCheckJumpsToItsEndMarker()
+	{
+		ComicMgr mgr = Load("CHK_TRACK 1 5\nADD_POINT 1\nEND_CHK_POINT 1\nADD_POINT 10\nEND_SCRIPT");
+		ScriptLine line = mgr.SearchScriptLine(4001);
+		line.StartScript();
+		Frames(mgr, 1);
+		Assert.True(line.IsEnd);
+		Assert.Equal(10, line.ScPoint);
+	}
+
+	[Fact]
 	public void UnknownCommandsAreSteppedOverOnePerFrame()
 	{
 		ComicMgr mgr = Load("NO_SUCH_CMD 1\nNO_SUCH_CMD\nADD_POINT 1\nEND_SCRIPT");
