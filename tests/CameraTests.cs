@@ -10,7 +10,7 @@ public class CameraTests : StartRun
 {
 
 	[Fact]
-	public void R12_TheFKeysSwitchTheViewsAndTheMouseOrbitsZoomsAndPansTheFreeView()
+	public void TheFKeysSwitchTheViewsAndTheMouseOrbitsZoomsAndPansTheFreeView()
 	{
 		cGameMgr gm = Boot(Keys("cameras.txt"), 830);
 		TrainOrg t = gm.GetTrainOrg(0);
@@ -48,7 +48,7 @@ public class CameraTests : StartRun
 	}
 
 	[Fact]
-	public void R13_EscapePausesTheRaceNoResumesItAndYesRetiresToTheMenu()
+	public void EscapePausesTheRaceNoResumesItAndYesRetiresToTheMenu()
 	{
 		cGameMgr gm = Boot(Keys("pause.txt"), 900);
 		Assert.True(gm.mPauseUI.gameObject.activeSelf);
@@ -70,7 +70,7 @@ public class CameraTests : StartRun
 	}
 
 	[Fact]
-	public void R12_T7_TheLastRaceCrashesOnTheFlyingRailIsWonAndItsStaffRollScrollsFasterWhileTheKeyIsHeld()
+	public void TheLastRaceCrashesOnTheFlyingRailIsWonAndItsStaffRollScrollsFasterWhileTheKeyIsHeld()
 	{
 		// the last book is opened by the game's own save data once the menu is up (staffroll.txt's comment)
 		cGameMgr gm = Boot(Keys("staffroll.txt"), 480);

@@ -11,7 +11,7 @@ using Xunit;
 public class ChapterTests : StartRun
 {
 	[Fact]
-	public void T5_TheFourthChapterEndClearsOpensUnlocksSavesAndReturnsToTheMenu()
+	public void TheFourthChapterEndClearsOpensUnlocksSavesAndReturnsToTheMenu()
 	{
 		cGameMgr gm = Boot(Keys("chapter4.txt"), 480);
 		// story progress of a game that reached the fourth book, set by the game's own save data in the menu

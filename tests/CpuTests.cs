@@ -18,7 +18,7 @@ public class CpuTests : StartRun
 	}
 
 	[Fact]
-	public void R9_TheRivalChangesLaneAtRailFlag24AndTiltsAtRailFlag9()
+	public void TheRivalChangesLaneAtRailFlag24AndTiltsAtRailFlag9()
 	{
 		// the test's own stage change: the player starts on lane 0, so lane 1 beside the rival is free
 		cGameMgr gm = Boot(Keys("cpu.txt"), 480, d =>

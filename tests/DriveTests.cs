@@ -27,7 +27,7 @@ public class DriveTests : StartRun
 	}
 
 	[Fact]
-	public void R2_TheThrottleClimbsTheNotchTableCoastBrakeAndEmergencyBrakeSlowTheTrainAndItWinsStory2()
+	public void TheThrottleClimbsTheNotchTableCoastBrakeAndEmergencyBrakeSlowTheTrainAndItWinsStory2()
 	{
 		cGameMgr gm = Story2("drive.txt", 995);
 		TrainOrg org = gm.GetTrainOrg(0);
@@ -68,7 +68,7 @@ public class DriveTests : StartRun
 	}
 
 	[Fact]
-	public void R3_R5_LaneChangesDriftOnTheCurveBackDriftAndTheOneWheelDriftKnockedBackByItsRailFlag()
+	public void LaneChangesDriftOnTheCurveBackDriftAndTheOneWheelDriftKnockedBackByItsRailFlag()
 	{
 		cGameMgr gm = Story2("lanes.txt", 1020);
 		TrainOrg org = gm.GetTrainOrg(0);
@@ -118,7 +118,7 @@ public class DriveTests : StartRun
 	}
 
 	[Fact]
-	public void R3_AOneTrackTrainSlidesOnItsBogieThroughTheCurveWithTheBonusAndStraightens()
+	public void AOneTrackTrainSlidesOnItsBogieThroughTheCurveWithTheBonusAndStraightens()
 	{
 		// MIZ1000's unlock is story progress (every story cleared), so the test may set it, as slide.txt says
 		cGameMgr gm = BootSaved(sd => { sd.SetOpenStory(Define.eStory.eE233); sd.UseTrain(Define.eOrg.MIZ1000); }, Keys("slide.txt"), 1670);
@@ -163,7 +163,7 @@ public class DriveTests : StartRun
 	}
 
 	[Fact]
-	public void R4_JR2000TiltsOneStepAPushUpToItsCountAndTheSecondCarFollows()
+	public void JR2000TiltsOneStepAPushUpToItsCountAndTheSecondCarFollows()
 	{
 		// JR2000 is purchase-checked: the test makes it usable by its own call (and opens story 2), as tilt.txt says
 		cGameMgr gm = BootSaved(sd => { sd.SetOpenStory(Define.eStory.eE233); sd.UseTrain(Define.eOrg.JR2000); }, Keys("tilt.txt"), 1875);

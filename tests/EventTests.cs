@@ -29,7 +29,7 @@ public class EventTests : StartRun
 	}
 
 	[Fact]
-	public void T2_T3_T4_TheRacePassesEveryBoxZoneAndStationAndTheGoalClearsTheStory()
+	public void TheRacePassesEveryBoxZoneAndStationAndTheGoalClearsTheStory()
 	{
 		cGameMgr gm = ToStory5(740);
 		TrainOrg me = gm.GetTrainOrg(0);

@@ -15,7 +15,7 @@ public class LineModeTests : StartRun
 	}
 
 	[Fact]
-	public void M4_LineModeRacesOneTrainFromTheShelfWithTheFreeRunStartScript()
+	public void LineModeRacesOneTrainFromTheShelfWithTheFreeRunStartScript()
 	{
 		cGameMgr gm = Boot(Keys("line.txt"), 800);
 		Assert.True(gm.IsFreeRunMode());
@@ -30,7 +30,7 @@ public class LineModeTests : StartRun
 	}
 
 	[Fact]
-	public void R11_TheClockStopsAtTheGoalAndTheRecordFileHoldsTimeAndTrain()
+	public void TheClockStopsAtTheGoalAndTheRecordFileHoldsTimeAndTrain()
 	{
 		cGameMgr gm = Boot(Keys("line.txt"), 1650);
 		Assert.Equal(0, gm.WinTrain);
@@ -55,7 +55,7 @@ public class LineModeTests : StartRun
 	}
 
 	[Fact]
-	public void M18_TheRankingListsTheStagesRecordsFastestFirstAndRejectsATamperedCopy()
+	public void TheRankingListsTheStagesRecordsFastestFirstAndRejectsATamperedCopy()
 	{
 		cGameMgr gm = Boot(Keys("line.txt"), 1650);
 		string dir = Path.Combine(mGame, "Record");

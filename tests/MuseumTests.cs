@@ -26,7 +26,7 @@ public class MuseumTests : StartRun
 	}
 
 	[Fact]
-	public void M20_PrintScreenInTheMenuWritesOneScreenSizedPng()
+	public void PrintScreenInTheMenuWritesOneScreenSizedPng()
 	{
 		cGameMgr gm = Boot(ToMenu + "480 Print down\n481 Print up\n", 490);
 		Assert.Single(Shot());
@@ -35,7 +35,7 @@ public class MuseumTests : StartRun
 	}
 
 	[Fact]
-	public void M19_TheGalleryTakesTheStageFromThePickerAndShowsTrainZeroInTheMuseum()
+	public void TheGalleryTakesTheStageFromThePickerAndShowsTrainZeroInTheMuseum()
 	{
 		cGameMgr gm = Boot(ToMuseum.Replace("560 Return", "540 click MuseumStageTree/Right\n560 Return"), 760);
 		Assert.Equal(1, gm.MuseumStage);
@@ -47,7 +47,7 @@ public class MuseumTests : StartRun
 	}
 
 	[Fact]
-	public void M19_ADragMovesTheCameraWithinItsLimitsAndEscapeLeavesTheMuseum()
+	public void ADragMovesTheCameraWithinItsLimitsAndEscapeLeavesTheMuseum()
 	{
 		cGameMgr gm = Boot(ToMuseum + "760 Mouse0 down\n760 MouseX 20\n760 MouseY 10\n790 Mouse0 up\n", 840);
 		Vector3 p = gm.mMenuSceneMgr.mMusiumCamera.MovePos.transform.localPosition;
@@ -62,7 +62,7 @@ public class MuseumTests : StartRun
 	}
 
 	[Fact]
-	public void M19_TheSignButtonStepsTheDestinationIndexPastTheGap()
+	public void TheSignButtonStepsTheDestinationIndexPastTheGap()
 	{
 		string k = ToMuseum;
 		for (int i = 0; i < 4; i++) k += (760 + i * 20) + " click mMusiumWnd/ForBtn\n";
@@ -78,7 +78,7 @@ public class MuseumTests : StartRun
 	}
 
 	[Fact]
-	public void M19_TheTurbineSpinsUpAndHoldsTheMuseumUntilItEnds()
+	public void TheTurbineSpinsUpAndHoldsTheMuseumUntilItEnds()
 	{
 		// JR2000 は購入確認の後ろ: テスト自身の呼び出しで使えるようにする
 		cGameMgr gm = Boot(ToMenu + "500 RightArrow down\n501 RightArrow up\n510 RightArrow down\n511 RightArrow up\n520 Return down\n521 Return up\n", 540);
@@ -102,7 +102,7 @@ public class MuseumTests : StartRun
 	}
 
 	[Fact]
-	public void M20_TheMuseumsCameraButtonWritesAScreenshot()
+	public void TheMuseumsCameraButtonWritesAScreenshot()
 	{
 		cGameMgr gm = Boot(ToMuseum + "760 click mMusiumWnd/CamBtn\n", 780);
 		Assert.Single(Shot());
@@ -110,7 +110,7 @@ public class MuseumTests : StartRun
 	}
 
 	[Fact]
-	public void M22_LeftShiftWithRightShiftHidesTheOverlayAndShowsItAgain()
+	public void LeftShiftWithRightShiftHidesTheOverlayAndShowsItAgain()
 	{
 		// Left Shift を押したまま Right Shift
 		string sh = "{0} LeftShift down\n{1} RightShift down\n{2} RightShift up\n{2} LeftShift up\n";

@@ -67,14 +67,14 @@ public class NoticeAndMusicTests : StartRun
 	}
 
 	[Fact]
-	public void M21_SavedOptionsShowTheirNotice()
+	public void SavedOptionsShowTheirNotice()
 	{
 		Boot(ToOption + "580 click mOptionWnd/SaveBtn\n", 600);
 		Assert.Contains("[UILabel Label] 設定を保存しました\n", mLog.ToString());
 	}
 
 	[Fact]
-	public void M21_ARequestInTheFirstTenSecondsIsRefusedInTheYesNoWindowAndNoClosesIt()
+	public void ARequestInTheFirstTenSecondsIsRefusedInTheYesNoWindowAndNoClosesIt()
 	{
 		cGameMgr gm = Boot(ToOption + "560 click mOptionWnd/DiskInfoChkBtn\n", 580);
 		Assert.Contains("[UILabel WndLabel] しばらく待ってからもう一度お試しください\n", mLog.ToString());
@@ -84,7 +84,7 @@ public class NoticeAndMusicTests : StartRun
 	}
 
 	[Fact]
-	public void M21_TheShelfsMessageWindowShowsTheBooksText()
+	public void TheShelfsMessageWindowShowsTheBooksText()
 	{
 		cGameMgr gm = Boot(ToMenu + "500 Return down\n501 Return up\n", 540);
 		Assert.Contains("[UILabel MsgText] 最初の勝負。X200を追え。\n", mLog.ToString());
@@ -92,7 +92,7 @@ public class NoticeAndMusicTests : StartRun
 	}
 
 	[Fact]
-	public void M12_TheMusicWindowShowsLockAndDownloadStateAndDownloadsATrackThenPreviewsIt()
+	public void TheMusicWindowShowsLockAndDownloadStateAndDownloadsATrackThenPreviewsIt()
 	{
 		// a shipped track's bundle, packed as the start packs a shipped <x>.den folder
 		Serve(d =>
@@ -126,7 +126,7 @@ public class NoticeAndMusicTests : StartRun
 	}
 
 	[Fact]
-	public void M14_TheTrackDatabaseIsDownloadedAndReloaded()
+	public void TheTrackDatabaseIsDownloadedAndReloaded()
 	{
 		// version '3', one disc of two tracks (times, total), no download data
 		Serve(d => File.WriteAllBytes(d + "disk_info_ss.bin", new byte[] { 3, 1, 0, 2, 100, 0, 200, 0, 44, 1, 0, 0 }));
@@ -140,7 +140,7 @@ public class NoticeAndMusicTests : StartRun
 	}
 
 	[Fact]
-	public void M15_TheMusicCatalogueIsDownloadedAndItsRowsAndLinksShown()
+	public void TheMusicCatalogueIsDownloadedAndItsRowsAndLinksShown()
 	{
 		// the catalogue bundle, packed as the start packs a shipped <x>.den folder
 		Serve(d =>
@@ -167,7 +167,7 @@ public class NoticeAndMusicTests : StartRun
 	}
 
 	[Fact]
-	public void M17_TheVersionCheckOpensTheMakersPage()
+	public void TheVersionCheckOpensTheMakersPage()
 	{
 		Boot(ToOption + "560 click mOptionWnd/VerChkBtn\n", 580);
 		Assert.Contains("OpenURL http://www.trainworks.example/\n", mLog.ToString());

@@ -10,7 +10,7 @@ public class OptionTests : StartRun
 
 
 	[Fact]
-	public void M6_AToggleAndAVolumeChangedInTheWindowAreSavedToOptionDat()
+	public void AToggleAndAVolumeChangedInTheWindowAreSavedToOptionDat()
 	{
 		Boot(ToOption + "560 click mOptionWnd/RainBtn\n570 click mOptionWnd/BGMVol 0.25\n580 click mOptionWnd/SaveBtn\n", 590);
 		cGameMgr gm = Boot("", 20);
@@ -20,7 +20,7 @@ public class OptionTests : StartRun
 	}
 
 	[Fact]
-	public void M7_TheResolutionPickedFromTheScreensListIsApplied()
+	public void TheResolutionPickedFromTheScreensListIsApplied()
 	{
 		Boot(ToOption + "560 click mOptionWnd/ResBtn\n580 click mSelectWnd/mGrid/SelectBtnBase(Clone)[1]\n", 600);
 		Assert.Equal(1600, Screen.width);
@@ -28,7 +28,7 @@ public class OptionTests : StartRun
 	}
 
 	[Fact]
-	public void M8_TheMenuMusicChosenOnTheSoundTabIsPreviewedAndKeptForTheNextMenu()
+	public void TheMenuMusicChosenOnTheSoundTabIsPreviewedAndKeptForTheNextMenu()
 	{
 		cGameMgr gm = Boot(ToOption + "560 click TabBtn/TabBtnList2\n590 click MenuBGMSel/Right\n600 click mOptionWnd/PlayMenuBGMBtn\n660 click mOptionWnd/SaveBtn\n", 670);
 		Assert.Equal("menu_bgm1", gm.SoundMgr.MenuBGM.Title);
@@ -38,7 +38,7 @@ public class OptionTests : StartRun
 	}
 
 	[Fact]
-	public void M10_AButtonRebindIsSavedToKeyconfigDatAndDefaultResetsOnlyTheMemory()
+	public void AButtonRebindIsSavedToKeyconfigDatAndDefaultResetsOnlyTheMemory()
 	{
 		cGameMgr gm = Boot(ToOption + "560 click mOptionWnd/KeyConfigBtn\n575 click mKeyConfigUI/ABtn\n590 Z down\n592 Z up\n" +
 			"600 click mKeyConfigUI/SaveBtn\n610 click mKeyConfigUI/DefaultBtn\n", 620);
@@ -56,7 +56,7 @@ public class OptionTests : StartRun
 	}
 
 	[Fact]
-	public void M11_ATruncatedMusicListDatIsResetTo14TracksAndWrittenBack()
+	public void ATruncatedMusicListDatIsResetTo14TracksAndWrittenBack()
 	{
 		cGameMgr gm = Boot("", 20, d => File.WriteAllBytes(d + "../MusicList.dat", new byte[2]));
 		Assert.Equal(14, gm.SaveMusicList.Count);
@@ -64,7 +64,7 @@ public class OptionTests : StartRun
 	}
 
 	[Fact]
-	public void M11_AStorySlotsChosenTrackIsSavedToMusicListDat()
+	public void AStorySlotsChosenTrackIsSavedToMusicListDat()
 	{
 		cGameMgr gm = Boot(ToOption + "560 click mOptionWnd/MusicBtn\n575 click MusicSelEntity(Clone)/mBtn[1]\n590 click MusicInfoEntity(Clone)/SelectBtn[4]\n" +
 			"610 click mCustomMusicWnd/SaveBtn\n", 620);

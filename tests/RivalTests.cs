@@ -20,7 +20,7 @@ public class RivalTests : StartRun
 	}
 
 	[Fact]
-	public void R7_R8_R9_TheRivalClashesAlongsideTheCurveTakenTooFastDerailsADriftThenFliesAndTheStoryIsWon()
+	public void TheRivalClashesAlongsideTheCurveTakenTooFastDerailsADriftThenFliesAndTheStoryIsWon()
 	{
 		cGameMgr gm = Start("derail.txt");
 		Run(760 - 480);
@@ -88,7 +88,7 @@ public class RivalTests : StartRun
 	}
 
 	[Fact]
-	public void R8_R10_TheLaneChangeIntoTheObstaclesStopsTheTrainScript2992RunsAndTheRivalWins()
+	public void TheLaneChangeIntoTheObstaclesStopsTheTrainScript2992RunsAndTheRivalWins()
 	{
 		cGameMgr gm = Start("stopped.txt");
 		Run(1510 - 480);

@@ -10,7 +10,7 @@ using Xunit;
 public class SceneTests : StartRun
 {
 	[Fact]
-	public void T1_M22_TheFirstStorysSceneIsReadHiddenShownAndSkippedToTheRace()
+	public void TheFirstStorysSceneIsReadHiddenShownAndSkippedToTheRace()
 	{
 		cGameMgr gm = Boot(Keys("scene.txt"), 760);
 		ScriptLine line = gm.mComicMgr.SearchScriptLine(1000);

@@ -32,7 +32,7 @@ public class SpecialTests : StartRun
 	}
 
 	[Fact]
-	public void R6_TheTurbineTrainsStartTheirScriptsAndTheGasTurbineRaisesTheNotchCeiling()
+	public void TheTurbineTrainsStartTheirScriptsAndTheGasTurbineRaisesTheNotchCeiling()
 	{
 		cGameMgr gm = Start("special_h4050.txt", Define.eOrg.H4050, 930);
 		BtlTrain bt = gm.mTrainOrg[0].mBtlTrain;
@@ -68,7 +68,7 @@ public class SpecialTests : StartRun
 	}
 
 	[Fact]
-	public void R6_TheUVBoostFillsTheGaugeUntilItOverflowsAndCools()
+	public void TheUVBoostFillsTheGaugeUntilItOverflowsAndCools()
 	{
 		// a straight long enough for the gauge (rails 1 to 3, to z 3437.5) and no goal box (the test's own stage)
 		cGameMgr gm = Start("special_arban.txt", Define.eOrg.Arban21000R, 900, d =>
@@ -107,7 +107,7 @@ public class SpecialTests : StartRun
 	}
 
 	[Fact]
-	public void R6_Mu2000SoundsTheHornAndWorksItsDoorAndAE86TogglesTheBlindAttack()
+	public void Mu2000SoundsTheHornAndWorksItsDoorAndAE86TogglesTheBlindAttack()
 	{
 		cGameMgr gm = Start("special_mu2000.txt", Define.eOrg.Mu2000, 884);
 		Mu2000Body body = Assert.IsType<Mu2000Body>(gm.mTrainOrg[0].GetTopTrainBody().mTrainBodyData);
@@ -134,7 +134,7 @@ public class SpecialTests : StartRun
 	}
 
 	[Fact]
-	public void R6_DekiStartsTheGNDriveThenTransamAndEachRaisesTheTurbo()
+	public void DekiStartsTheGNDriveThenTransamAndEachRaisesTheTurbo()
 	{
 		cGameMgr gm = Start("special_deki.txt", Define.eOrg.Deki, 930);
 		TrainBodyData body = gm.mTrainOrg[0].GetTopTrainBody().mTrainBodyData;
@@ -152,7 +152,7 @@ public class SpecialTests : StartRun
 	}
 
 	[Fact]
-	public void R6_DriftingOnACurveChargesTheMaroonStarAndSpaceSpendsTenOfItForABoostLevel()
+	public void DriftingOnACurveChargesTheMaroonStarAndSpaceSpendsTenOfItForABoostLevel()
 	{
 		cGameMgr gm = Boot(Keys("special_maroon.txt"), 480);
 		gm.mSaveData.SetOpenStory(Define.eStory.eE233);

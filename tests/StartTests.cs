@@ -12,7 +12,7 @@ public class StartTests : StartRun
 
 
 	[Fact]
-	public void S1_BootWritesTheSettingFilesAndFoldersButNoProgress()
+	public void BootWritesTheSettingFilesAndFoldersButNoProgress()
 	{
 		cGameMgr gm = Boot("", 30);
 		foreach (string f in new[] { "Option.dat", "Keyconfig.dat", "MusicList.dat", "OpenCDList.dat" }) Assert.True(File.Exists(Path.Combine(mGame, f)), f);
@@ -23,14 +23,14 @@ public class StartTests : StartRun
 	}
 
 	[Fact]
-	public void S2_VersionFoldersInUnbrokenSequenceCountInTheMenuLabel()
+	public void VersionFoldersInUnbrokenSequenceCountInTheMenuLabel()
 	{
 		Boot(ToMenu, 450, d => { foreach (string v in new[] { "ver101", "ver102", "ver104" }) File.WriteAllText(d + v + ".sub", ""); });
 		Assert.Contains("[UILabel VerLabel] Ver1.28.1-2\n", mLog.ToString());
 	}
 
 	[Fact]
-	public void S3_MarkersSwitchModTextsJapaneseDatesAndLiveSplit()
+	public void MarkersSwitchModTextsJapaneseDatesAndLiveSplit()
 	{
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		try
@@ -52,7 +52,7 @@ public class StartTests : StartRun
 	}
 
 	[Fact]
-	public void S4_ProgressSavedInOneRunIsReadAtTheNextBoot()
+	public void ProgressSavedInOneRunIsReadAtTheNextBoot()
 	{
 		cGameMgr gm = Boot("", 20);
 		gm.mSaveData.SetClearStory(Define.eStory.eTQ5000);
@@ -62,7 +62,7 @@ public class StartTests : StartRun
 	}
 
 	[Fact]
-	public void O1_TheOpeningsFirstTrainRunsAlongTheRails()
+	public void TheOpeningsFirstTrainRunsAlongTheRails()
 	{
 		TrainWheel w = Boot("", 240).GetTrainOrg(0).GetTopTrainBody().pTrack(0).FrontWheel;
 		RailPos a = w.GetRailPos(0f);
@@ -75,7 +75,7 @@ public class StartTests : StartRun
 	}
 
 	[Fact]
-	public void M1_SkipIsIgnoredWhileLoadingThenLeadsThroughTheLogoToTheMenu()
+	public void SkipIsIgnoredWhileLoadingThenLeadsThroughTheLogoToTheMenu()
 	{
 		cGameMgr gm = Boot("50 Return down\n51 Return up\n" + ToMenu, 120);
 		Assert.False(gm.mOpening.mCaution.IsSkip);
@@ -87,7 +87,7 @@ public class StartTests : StartRun
 	}
 
 	[Fact]
-	public void M2_ModeSelectRoutesTheCursorToSelectMode()
+	public void ModeSelectRoutesTheCursorToSelectMode()
 	{
 		cGameMgr gm = Boot(ToMenu + "500 LeftArrow down\n501 LeftArrow up\n510 LeftArrow down\n511 LeftArrow up\n520 Return down\n521 Return up\n", 560);
 		Assert.Equal(3, gm.mMenuSceneMgr.SelectedMode);
@@ -96,7 +96,7 @@ public class StartTests : StartRun
 	}
 
 	[Fact]
-	public void M9_QuitFadesOutAndEndsTheRunWithoutSavingProgress()
+	public void QuitFadesOutAndEndsTheRunWithoutSavingProgress()
 	{
 		Boot(File.ReadAllText(Path.Combine(FindData(), "../player/keys/quit.txt")), 900);
 		Assert.True(PlayerLoop.hasQuit);

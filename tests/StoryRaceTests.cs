@@ -15,7 +15,7 @@ public class StoryRaceTests : StartRun
 	}
 
 	[Fact]
-	public void M3_TheLockedBookIsRefusedAndTheOpenFirstBookGoesStraightToTheRace()
+	public void TheLockedBookIsRefusedAndTheOpenFirstBookGoesStraightToTheRace()
 	{
 		cGameMgr gm = Boot(Keys("story.txt"), 550);
 		Assert.Equal(Define.eStory.eTQ8500Last, gm.mMenuSceneMgr.mBookSelect.BookIconList[gm.mMenuSceneMgr.mBookSelect.ModeSelCur].StoryIndex);
@@ -30,7 +30,7 @@ public class StoryRaceTests : StartRun
 	}
 
 	[Fact]
-	public void R1_TheRaceStartsOnTheStoryStageWithBothTrainsOnTheirStartRails()
+	public void TheRaceStartsOnTheStoryStageWithBothTrainsOnTheirStartRails()
 	{
 		cGameMgr gm = Boot(NoThrottle(), 760);
 		Assert.True(gm.FlgChk(2));
@@ -47,7 +47,7 @@ public class StoryRaceTests : StartRun
 	}
 
 	[Fact]
-	public void R10_T5_TheThrottleWinsAtTheGoalTheChapterIsSavedAndTheMenuComesBack()
+	public void TheThrottleWinsAtTheGoalTheChapterIsSavedAndTheMenuComesBack()
 	{
 		cGameMgr gm = Boot(Keys("story.txt"), 1690);
 		Assert.Equal(0, gm.WinTrain);
@@ -62,7 +62,7 @@ public class StoryRaceTests : StartRun
 	}
 
 	[Fact]
-	public void R10_WithoutTheThrottleTheRivalWinsAndNothingIsSaved()
+	public void WithoutTheThrottleTheRivalWinsAndNothingIsSaved()
 	{
 		cGameMgr gm = Boot(NoThrottle(), 2090);
 		Assert.Equal(1, gm.WinTrain);

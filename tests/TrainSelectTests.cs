@@ -8,7 +8,7 @@ using Xunit;
 public class TrainSelectTests : StartRun
 {
 	[Fact]
-	public void M5_ANewGameStartsOnAStarterMovesAcrossRowsRefusesTheUnusableAndRacesWithThePick()
+	public void ANewGameStartsOnAStarterMovesAcrossRowsRefusesTheUnusableAndRacesWithThePick()
 	{
 		cGameMgr gm = Boot(Keys("trainselect.txt"), 610);
 		TrainSelect ts = gm.mMenuSceneMgr.mTrainSelect;
@@ -27,7 +27,7 @@ public class TrainSelectTests : StartRun
 	}
 
 	[Fact]
-	public void M5_TheAlternateArtAndTheLiveryColourChosenAreWornInTheRace()
+	public void TheAlternateArtAndTheLiveryColourChosenAreWornInTheRace()
 	{
 		cGameMgr gm = Boot(Keys("livery.txt"), 650);
 		TrainSelect ts = gm.mMenuSceneMgr.mTrainSelect;
@@ -40,7 +40,7 @@ public class TrainSelectTests : StartRun
 	}
 
 	[Fact]
-	public void M5_AClearedStoryPicksATrainForEachPlayerItListsAndRacesWithThem()
+	public void AClearedStoryPicksATrainForEachPlayerItListsAndRacesWithThem()
 	{
 		// story mode, the cleared first book: 1P's cursor on H7011, left to H2000; 2P's on X200, not usable but the story's
 		cGameMgr gm = BootSaved(sd => sd.SetClearStory(Define.eStory.eHX200), ToMenu + StoryTrains, 700);
