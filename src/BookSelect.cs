@@ -83,12 +83,12 @@ public class BookSelect : UIInputTree
 			// A story with two or more BookNo entries uses the two-book model; otherwise BookNo[0]
 			// is still read, so BookNo must not be empty.
 			if(st_data.BookNo.Count >= 2){
-				model = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate<BookIcon>((UnityEngine.Object)two_icon);
+				model = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate<BookIcon>(two_icon);
 				
 				//テクスチャ対応
 				model.ChangeImage(st_data.BookNo[0], st_data.BookNo[1], TexList);
 			} else {
-				model = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate<BookIcon>((UnityEngine.Object)one_icon);
+				model = SingletonMonoBehaviour<cGameMgr>.Instance.MgrInstantiate<BookIcon>(one_icon);
 				
 				//テクスチャ対応
 				model.ChangeImage(st_data.BookNo[0], TexList);

@@ -601,9 +601,7 @@ public class MaterialMgr : SingletonMonoBehaviour<MaterialMgr> {
 		}
 		
 		Material mat = null;
-		// Comparing the int casts gives the same result as comparing the enum values directly, as
-		// the other branches do.
-		if ((int)mat_data.mShaderType ==  (int)ShaderType.Lux) {
+		if (mat_data.mShaderType == ShaderType.Lux) {
 			mat = Create_Lux_StandardSpecular(	mat_name,
 												mat_data.mLux_BlendMode,
 												mat_data.mLuxCullingMode,

@@ -141,7 +141,7 @@ public class TrainSelect : UIInputTree
         InitCur();
         HideChara();
 
-        IconRot icon = SearchTrainIcon((int)0);
+        IconRot icon = SearchTrainIcon(0);
         if (icon != null)
         {
             Cur[0] = icon.Index;
@@ -774,44 +774,44 @@ public class TrainSelect : UIInputTree
     public void Show1P(IconRot icon, int no)
     {
         DisableIcon(0);
-        icon.Select((int)0, true);
+        icon.Select(0, true);
         Show1P(no);
         // Lifts the cursor by half a unit per row. For example, row 2 gives an OffsetY of 1.0.
         IconUserList[0].OffsetY = icon.Line * 0.5f;
         cGameMgr.Instance.InitTransform(icon.ScaleTree, IconUserList[0].transform);
         IconUserList[0].gameObject.SetActive(true);
-        SetTrainName((int)0);
+        SetTrainName(0);
     }
 
     public void Show2P(IconRot icon, int no)
     {
-        DisableIcon((int)1);
-        icon.Select((int)1, true);
+        DisableIcon(1);
+        icon.Select(1, true);
         Show2P(no);
         IconUserList[1].OffsetY = icon.Line * 0.5f;
         cGameMgr.Instance.InitTransform(icon.ScaleTree, IconUserList[1].transform);
         IconUserList[1].gameObject.SetActive(true);
-        SetTrainName((int)1);
+        SetTrainName(1);
     }
 
     public void Show3P(IconRot icon, int no)
     {
-        DisableIcon((int)2);
-        icon.Select((int)2, true);
+        DisableIcon(2);
+        icon.Select(2, true);
         IconUserList[2].OffsetY = icon.Line * 0.5f;
         cGameMgr.Instance.InitTransform(icon.ScaleTree, IconUserList[2].transform);
         IconUserList[2].gameObject.SetActive(true);
-        SetTrainName((int)2);
+        SetTrainName(2);
     }
 
     public void Show4P(IconRot icon, int no)
     {
-        DisableIcon((int)3);
-        icon.Select((int)3, true);
+        DisableIcon(3);
+        icon.Select(3, true);
         IconUserList[3].OffsetY = icon.Line * 0.5f;
         cGameMgr.Instance.InitTransform(icon.ScaleTree, IconUserList[3].transform);
         IconUserList[3].gameObject.SetActive(true);
-        SetTrainName((int)3);
+        SetTrainName(3);
     }
 
     /// <summary>
