@@ -27,9 +27,9 @@ public class FlexibleMeshMath : MonoBehaviour {
 		SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalPosX(L_Rot_Center, W/2);
 		SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalPosX(R_Rot_Center, -W/2);
 
-		// A negative RotY bends about the left pivot and a positive one about the right; with
-		// zero, both pivots are straightened.
-		if ( RotY < 0 ) {
+		// A negative RotY bends about the left pivot and a positive one about the right; zero
+		// takes the left branch, which straightens both pivots.
+		if ( RotY <= 0 ) {
 			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(L_Rot, RotY);
 			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(R_Rot, 0);		
 
@@ -41,12 +41,6 @@ public class FlexibleMeshMath : MonoBehaviour {
 
 			// 角度
 			SingletonMonoBehaviour<cGameMgr>.Instance.InitTransform(R_Rot_Center, LastT);
-		} else {
-			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(L_Rot, 0);
-			SingletonMonoBehaviour<cGameMgr>.Instance.SetLocalRotY(R_Rot, 0);
-
-			// 角度
-			SingletonMonoBehaviour<cGameMgr>.Instance.InitTransform(L_Rot_Center, LastT);
 		}
 	}
 

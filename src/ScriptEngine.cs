@@ -602,13 +602,6 @@ public class ScriptEngine : ClassBase
 	/// </summary>
 	private void Inq(ScriptLine sc_line)
 	{
-		if (sc_line.sc != null &&
-			sc_line.PutScliptNo >= 0 &&
-			sc_line.PutScliptNo < sc_line.sc.ScriptCmdList.Length &&
-			sc_line.sc.ScriptCmdList[sc_line.PutScliptNo].cmd == (short)eCmd.eMSG_BTL)
-		{
-			InqWait					= false;
-		}
 		if (CompWaitLine == sc_line)
 		{
 			CompWaitLine			= null;
@@ -3351,10 +3344,11 @@ public class ScriptEngine : ClassBase
 			Inq(sc_line);
 			break;
 
-		// Passes only after InqWait is set; Inq clears it again.
+		// Passes only after InqWait is set, and clears it again.
 		case (int)eCmd.eMSG_BTL:
 			if (InqWait == true)
 			{
+				InqWait = false;
 				Inq(sc_line);
 				return false;
 			}
