@@ -150,6 +150,10 @@ public class MusicDBWnd : UIInputTree {
 	private void ChangeMusicDB() {
 		try {
 			MusicDBList.Clear();
+			for(var i = 0;i < mMusicDBEntityList.Count;i++) {
+				mMusicDBEntityList[i].Index		= -1;
+				mMusicDBEntityList[i].gameObject.SetActive(false);
+			}
 			cGameMgr.Instance.Loader.UnloadAssetBundle("music_db");
 			MusicDBAB						= cGameMgr.Instance.Loader.GetAssetBundle("music_db");
 			StartCoroutine(LoadTbl());

@@ -18,7 +18,7 @@ public class TrainCamPos : MonoBehaviour
     float toCamY;
     public Transform FreeCamPos;
 
-    float change_time;
+    float change_time = 0.3f;
 
     private void Init()
     {

@@ -821,6 +821,7 @@ public class cAssetLoader : ClassBase
     public Sprite LoadSprite( string asset_name, string file_name, FilterMode fil, Vector2 pivot )
     {
         Texture2D tex = LoadTex( asset_name, file_name, fil );
+        if ( tex == null ) return null;
         // Clamp stops edge pixels from wrapping around when the sprite is sampled at its borders.
         tex.wrapMode = TextureWrapMode.Clamp;
 
@@ -869,6 +870,8 @@ public class cAssetLoader : ClassBase
         string[] data = tbAss.text.Split( delimiter, StringSplitOptions.RemoveEmptyEntries );
         mFBXDat.ReadFBXTbl( data );
         tbAss = null;
+        MeshRenderer[] renders = mFBXDat.FBXMdl.GetComponentsInChildren<MeshRenderer>( true );
+        for ( int i = 0; i < renders.Length; ++i ) mFBXDat.SetMeshRender( renders[i] );
 
         TextAsset tbAss_layer = ab.LoadAsset( file_name + "_layer" ) as TextAsset;
         string[] delimit = new string[] { "\n", "\r" };

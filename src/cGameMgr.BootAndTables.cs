@@ -402,9 +402,9 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 		yield return null;
 		// フォグの初期化
 		InitFogDensity();
+		CreateRailMgr();
 		// 始点を戻す
 		mRailMgr.BlockTree.position = Vector3.zero;
-		CreateRailMgr();
 		// The pause screen is created only when no opening exists.
 		if ( mOpening == null )
 		{

@@ -701,9 +701,9 @@ public partial class cGameMgr : SingletonMonoBehaviour< cGameMgr >
 		if ( mLiveSplit != null ) {
 			mLiveSplit.UpdateTime();
 		}
-		// FramePer is the 60 Hz frame time over the actual step, clamped to 1. At 30 fps, 0.0166 /
-		// 0.0333 gives 0.5.
-		SetFramePer( 0.0166f / MgrUpdate );
+		// FramePer is the actual step over the 60 Hz frame time, clamped to 1. At 120 fps, 0.0083 /
+		// 0.0166 gives 0.5.
+		SetFramePer( MgrUpdate / 0.0166f );
 
 		//時間ロック
 

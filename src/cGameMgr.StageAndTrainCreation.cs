@@ -65,9 +65,9 @@ public partial class cGameMgr : SingletonMonoBehaviour<cGameMgr>
 
             // After the sync steps, per-frame values are reset from the whole MgrUpdate before the
             // non-sync LateUpdateProc runs once per train. Example: MgrUpdate 0.0332 gives
-            // MgrUpdate_FPS 1.992 and a FramePer argument of 0.5.
+            // MgrUpdate_FPS 1.992 and a FramePer argument of 2, clamped to 1.
             MgrUpdate_FPS = MgrUpdate * 60;
-            SetFramePer(0.0166f / MgrUpdate);
+            SetFramePer(MgrUpdate / 0.0166f);
             for (int i = 0; i < mTrainOrg.Length; ++i)
             {
                 if (mTrainOrg[i] != null)

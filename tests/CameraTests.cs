@@ -12,12 +12,14 @@ public class CameraTests : StartRun
 	[Fact]
 	public void TheFKeysSwitchTheViewsAndTheMouseOrbitsZoomsAndPansTheFreeView()
 	{
-		cGameMgr gm = Boot(Keys("cameras.txt"), 830);
+		cGameMgr gm = Boot(Keys("cameras.txt"), 805);
 		TrainOrg t = gm.GetTrainOrg(0);
 		TrainCamPos c = t.mMusiumCamera.mMusiumCamera;
 		Transform cam = gm.mSceneMgr.mMainCamera.ThisCam.transform;
-		// F2: the arm turned 180 and pitched -11: 50 behind and above its root
+		// F2: the arm eases out over 0.3 s, then stands turned 180 and pitched -11: 50 behind and above its root
 		Assert.Equal(1, c.CamPosIndex);
+		Assert.InRange(c.CamPosZ.transform.localPosition.z, 21f, 49f);
+		Run(25);
 		Vector3 arm = cam.position - c.CamRotY.transform.position;
 		Assert.Equal(50f * Mathf.Sin(11f * Mathf.Deg2Rad), arm.y, 2);
 		Assert.Equal(-50f * Mathf.Cos(11f * Mathf.Deg2Rad), arm.z, 2);

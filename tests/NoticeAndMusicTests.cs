@@ -164,6 +164,15 @@ public class NoticeAndMusicTests : StartRun
 		Click("ErrMsgWnd/YesBtn");
 		Click("MusicDBEntity(Clone)/URLBtn");
 		Assert.Contains("OpenURL http://music.example/a\n", mLog.ToString());
+		// a newer catalogue, fetched 10 s after the last, replaces the rows shown
+		File.WriteAllText(mRoot + "/src/music_db.den/music_db_tbl.txt", "108\n曲C\tTrack C\t0\t-1\ticon0\t-\n曲D\tTrack D\t1\t-1\ticon0\t-\n");
+		GameFolder.Make(mRoot + "/src", mRoot + "/d5");
+		Run(600);
+		Click("mMusicDBWnd/DBChkBtn");
+		Wait(() => mLog.ToString().Contains("[UILabel WndLabel] 曲の一覧 108\n"));
+		Run(10);
+		Assert.Contains("[UILabel TitleLabel] 曲C\n", mLog.ToString());
+		Assert.Contains("[UILabel TitleLabel] 曲D\n", mLog.ToString());
 	}
 
 	[Fact]
